@@ -52,9 +52,6 @@ public class PlayVideoImage : UnityEngine.MonoBehaviour
         if (UnityEngine.Time.time > nextPic)
         {
             nextPic = UnityEngine.Time.time + PictureRateInSeconds;
-            // The counter is incremented before indexing, so pictures[0] is never shown and the
-            // first texture applied is pictures[1].
-            counter++;
             if (MakeTexture && counter < pictures.length)
             {
                 UnityEngine.Debug.Log(RuntimeServices.op_Addition("timer==", timer));
@@ -66,6 +63,7 @@ public class PlayVideoImage : UnityEngine.MonoBehaviour
                     m.mainTexture = (UnityEngine.Texture)value4;
                 }
             }
+            counter++;
         }
         // Finishing needs both the frames to be used up and the sound to be stopped. An empty
         // folder meets the first condition at once, so playback ends as soon as the audio is

@@ -1,0 +1,42 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts from an empty scene, time 0 and no saved data.</summary>
+public abstract class GameTest
+{
+	protected GameTest()
+	{
+		Player.Reset();
+		PlayerPrefs.DeleteAll();
+	}
+
+	/// <summary>Runs frames until the condition holds, at most that much game time.</summary>
+	protected static void WaitUntil(Func<bool> condition, float seconds)
+	{
+		for (int i = 0; i < seconds / Player.FrameTime && !condition(); i++) Player.Frame();
+	}
+}
+
+/// <summary>The game server stand-in, started in-process on a free port and pointed at by API.</summary>
+public class ServerFixture : IDisposable
+{
+	public readonly GameServer Server = new GameServer();
+
+	public ServerFixture()
+	{
+		Server.Start(0);
+		Point("http://127.0.0.1:" + Server.Port);
+	}
+
+	public static void Point(string address)
+	{
+		API.GET_SERVER_TIME_API = address + "/dev/API/ServerTime.php";
+		API.GET_DAILY_LOGIN_API = address + "/dev/API/DailyLogin.php";
+		API.GET_CHECK_VERSION_API = address + "/dev/API/CheckVersion.php";
+	}
+
+	public void Dispose() { Server.Stop(); }
+}
