@@ -17,12 +17,17 @@ static class Program
 			switch (args[i])
 			{
 				case "intro": Intro(args[++i]); break;
-				case "open": Console.WriteLine("open: the popups are not built yet"); i++; break;
+				case "open": UIHandler.GetInstance().OpenPopup(args[++i]); Player.Frame(); break;
 				case "tap": Player.Tap(args[++i]); break;
 				case "drag": Player.Drag(args[++i], float.Parse(args[++i], CultureInfo.InvariantCulture)); break;
 				case "wait": Player.Wait(float.Parse(args[++i], CultureInfo.InvariantCulture)); break;
 				case "dump": Console.Write(Player.Dump()); break;
 				default: Console.WriteLine("unknown step " + args[i]); return 1;
+			}
+			if (Player.LastUrl != null)
+			{
+				Console.WriteLine("browser opens " + Player.LastUrl);
+				Player.LastUrl = null;
 			}
 		}
 		return 0;

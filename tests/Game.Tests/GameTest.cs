@@ -11,6 +11,15 @@ public abstract class GameTest
 	{
 		Player.Reset();
 		PlayerPrefs.DeleteAll();
+		GameData.GetInstance().isShowingDailyLoginPopup = false;
+	}
+
+	protected static string Text(string path) { return GameObject.Find(path).GetComponent<TextMesh>().text; }
+
+	protected static string SpriteName(string path)
+	{
+		Sprite sprite = GameObject.Find(path).GetComponent<SpriteRenderer>().sprite;
+		return sprite == null ? null : sprite.name;
 	}
 
 	/// <summary>Runs frames until the condition holds, at most that much game time.</summary>
