@@ -11,9 +11,14 @@ public class GameData {
 	// Set while the daily login popup is on screen, so other popups ignore taps.
 	public bool isShowingDailyLoginPopup;
 
+	// Main.xml, loaded once
+	public MainXmlData xmlData;
+
 	public static GameData GetInstance(){
 		if(instance == null){
 			instance = new GameData();
+			LoadXMLData.getInstance().LoadXML("main", "XML/Main/Main.xml");
+			instance.xmlData = LoadXMLData.getInstance().GetMainXmlData();
 		}
 		return instance;
 	}
@@ -58,5 +63,12 @@ public class GameData {
 		PlayerPrefs.SetString("LastLoginDate", today.ToString("yyyy-MM-dd"));
 		PlayerPrefs.SetInt("DailyLoginDay", day);
 		return day;
+	}
+
+	/// <summary>
+	/// The age of the biggest boss caught in that theme; 0 while none is, which locks its album card.
+	/// </summary>
+	public int GetBossAge(int theme){
+		return PlayerPrefs.GetInt("BossAge" + theme, 0);
 	}
 }
