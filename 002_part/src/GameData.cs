@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -13,6 +14,9 @@ public class GameData {
 
 	// Main.xml, loaded once
 	public MainXmlData xmlData;
+
+	// The units that can be summoned: those whose theme is unlocked. SummonUnitList rebuilds it.
+	public List<ArmyXmlData> summonUnitList = new List<ArmyXmlData>();
 
 	public static GameData GetInstance(){
 		if(instance == null){
@@ -70,5 +74,164 @@ public class GameData {
 	/// </summary>
 	public int GetBossAge(int theme){
 		return PlayerPrefs.GetInt("BossAge" + theme, 0);
+	}
+
+	//----------meat (coin) and elixir (money)----------
+
+	public int GetCoin(){
+		return PlayerPrefs.GetInt("Coin", 0);
+	}
+
+	public void AddCoin(int amount){
+		PlayerPrefs.SetInt("Coin", GetCoin() + amount);
+	}
+
+	public void SpendCoin(int amount){
+		PlayerPrefs.SetInt("Coin", GetCoin() - amount);
+	}
+
+	public int GetMoney(){
+		return PlayerPrefs.GetInt("Money", 0);
+	}
+
+	public void AddMoney(int amount){
+		PlayerPrefs.SetInt("Money", GetMoney() + amount);
+	}
+
+	public void SpendMoney(int amount){
+		PlayerPrefs.SetInt("Money", GetMoney() - amount);
+	}
+
+	//----------unit levels and stats----------
+
+	public int LoadSingleData(string key, int defaultValue){
+		return PlayerPrefs.GetInt(key, defaultValue);
+	}
+
+	public float LoadSingleData(string key, float defaultValue){
+		return PlayerPrefs.GetFloat(key, defaultValue);
+	}
+
+	public int GetRangeUnitLevel(int armyID){
+		return PlayerPrefs.GetInt("Range" + armyID + "Level", 1);
+	}
+
+	public void UpgradeRangeUnitLevel(int armyID, int level){
+		PlayerPrefs.SetInt("Range" + armyID + "Level", level);
+	}
+
+	public int GetMeleeUnitLevel(int armyID){
+		return PlayerPrefs.GetInt("Melee" + armyID + "Level", 1);
+	}
+
+	public void UpgradeMeleeUnitLevel(int armyID, int level){
+		PlayerPrefs.SetInt("Melee" + armyID + "Level", level);
+	}
+
+	public void UpgradeRangePowerLevel(int armyID, int power){
+		PlayerPrefs.SetInt("Range" + armyID + "Power", power);
+	}
+
+	public void UpgradeMeleePowerLevel(int armyID, int power){
+		PlayerPrefs.SetInt("Melee" + armyID + "Power", power);
+	}
+
+	public void UpgradeRangeAttackSpeedLevel(int armyID, float speed){
+		PlayerPrefs.SetFloat("Range" + armyID + "Speed", speed);
+	}
+
+	public void UpgradeMeleeAttackSpeedLevel(int armyID, float speed){
+		PlayerPrefs.SetFloat("Melee" + armyID + "Speed", speed);
+	}
+
+	/// <summary>
+	/// Damage at that level: each upgrade adds basePower, except the ones from a level divisible by
+	/// 5, which make the unit faster instead. Example: level 7 with basePower 10 gives 60.
+	/// </summary>
+	public int GetRangePowerLevel(int armyID, int level, int basePower){
+		return (level - (level - 1) / 5) * basePower;
+	}
+
+	public int GetMeleePowerLevel(int armyID, int level, int basePower){
+		return GetRangePowerLevel(armyID, level, basePower);
+	}
+
+	/// <summary>
+	/// Seconds between attacks at that level: 0.1 less for every upgrade from a level divisible by 5.
+	/// </summary>
+	public float GetRangeAttackSpeedLevel(int armyID, int level, float baseSpeed){
+		return baseSpeed - (level - 1) / 5 * 0.1f;
+	}
+
+	public float GetMeleeAttackSpeedLevel(int armyID, int level, float baseSpeed){
+		return GetRangeAttackSpeedLevel(armyID, level, baseSpeed);
+	}
+
+	public int GetSummonRangeLevel(){
+		return PlayerPrefs.GetInt("SummonRangeLevel", 0);
+	}
+
+	public void UpgradeSummonRangeLevel(int currentLevel){
+		PlayerPrefs.SetInt("SummonRangeLevel", currentLevel + 1);
+	}
+
+	public int GetSummonMeleeLevel(){
+		return PlayerPrefs.GetInt("SummonMeleeLevel", 0);
+	}
+
+	public void UpgradeSummonMeleeLevel(int currentLevel){
+		PlayerPrefs.SetInt("SummonMeleeLevel", currentLevel + 1);
+	}
+
+	/// <summary>
+	/// The meat price of the upgrade from that level: basePrice at level 1, growing with the level.
+	/// </summary>
+	public int computingUpdatePrice(int basePrice, int level){
+		return basePrice * level;
+	}
+
+	/// <summary>
+	/// Short form of an amount: 950, 1.5K, 2.3M.
+	/// </summary>
+	public string computingCoinToString(int amount){
+		if(amount >= 1000000){
+			return Math.Round(amount / 1000000.0, 1, MidpointRounding.ToZero).ToString(System.Globalization.CultureInfo.InvariantCulture) + "M";
+		}else if(amount >= 1000){
+			return Math.Round(amount / 1000.0, 1, MidpointRounding.ToZero).ToString(System.Globalization.CultureInfo.InvariantCulture) + "K";
+		}
+		return "" + amount;
+	}
+
+	// 0 while the theme is locked; theme 1 is open from the start.
+	public int GetUnlockThemeStatus(int theme){
+		return theme <= 1 ? 1 : PlayerPrefs.GetInt("UnlockTheme" + theme, 0);
+	}
+
+	/// <summary>
+	/// Rebuilds the list of units that can be summoned: every range and melee unit whose theme is
+	/// unlocked.
+	/// </summary>
+	public void SummonUnitList(){
+		summonUnitList.Clear();
+		for(int i = 1; i <= xmlData.Data.maxArmy; i++){
+			foreach(string kind in new string[]{"Range", "Melee"}){
+				LoadXMLData.getInstance().LoadXML("army", "XML/Army/" + kind + "/" + kind + i + ".xml");
+				ArmyXmlData unit = LoadXMLData.getInstance().GetArmyXmlData();
+				if(GetUnlockThemeStatus(unit.Data.unlockThemeID) != 0){
+					summonUnitList.Add(unit);
+				}
+			}
+		}
+	}
+
+	//----------tutorial----------
+
+	public int GetTutorialStatus(){
+		return PlayerPrefs.GetInt("TutorialStep", 0);
+	}
+
+	// The egg tutorial's first draw, which step 103 starts, is free.
+	public bool GetTutorialDrawFirstPetStatus(){
+		return GetTutorialStatus() >= 103;
 	}
 }

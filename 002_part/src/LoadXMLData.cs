@@ -11,6 +11,9 @@ public class LoadXMLData {
 	private static LoadXMLData instance;
 	private MainXmlData mainXmlData;
 	private BossXmlData bossXmlData;
+	private ArmyXmlData armyXmlData;
+	private PetXmlData petXmlData;
+	private SkillXmlData skillXmlData;
 
 	public static LoadXMLData getInstance(){
 		if(instance == null){
@@ -20,7 +23,7 @@ public class LoadXMLData {
 	}
 
 	/// <summary>
-	/// kind is "main" or "boss"; path is the file's path under Resources.
+	/// kind is "main", "boss", "army", "pet" or "skill"; path is the file's path under Resources.
 	/// </summary>
 	public void LoadXML(string kind, string path){
 		TextAsset asset = (TextAsset)Resources.Load(Path.ChangeExtension(path, null), typeof(TextAsset));
@@ -28,6 +31,12 @@ public class LoadXMLData {
 			mainXmlData = Read<MainXmlData>(asset);
 		}else if(kind.Equals("boss")){
 			bossXmlData = Read<BossXmlData>(asset);
+		}else if(kind.Equals("army")){
+			armyXmlData = Read<ArmyXmlData>(asset);
+		}else if(kind.Equals("pet")){
+			petXmlData = Read<PetXmlData>(asset);
+		}else if(kind.Equals("skill")){
+			skillXmlData = Read<SkillXmlData>(asset);
 		}
 	}
 
@@ -41,5 +50,17 @@ public class LoadXMLData {
 
 	public BossXmlData GetBossXmlData(){
 		return bossXmlData;
+	}
+
+	public ArmyXmlData GetArmyXmlData(){
+		return armyXmlData;
+	}
+
+	public PetXmlData GetPetXmlData(){
+		return petXmlData;
+	}
+
+	public SkillXmlData GetSkillXmlData(){
+		return skillXmlData;
 	}
 }

@@ -204,15 +204,15 @@ public class UpgradePetPopup : MonoBehaviour {
 		Debug.Log ("displayGrade=="+displayGrade);
 		
 		GameObject.Find(upgradePetItem.name+"/ItemName").GetComponent<TextMesh>().text = petData.Data.petName;
-		GameObject.Find(upgradePetItem.name+"/ItemLevelText").GetComponent<TextMesh>().text = "Lv."+PetData.GetInstance().GetPetDataLevel((PetData.GetInstance().GetPlayerPetDataLength()+1));
-		GameObject.Find(upgradePetItem.name+"/ItemPowerText").GetComponent<TextMesh>().text = "Dmg:"+PetData.GetInstance().GetPetDataPower((PetData.GetInstance().GetPlayerPetDataLength()+1), data.petID);
+		GameObject.Find(upgradePetItem.name+"/ItemLevelText").GetComponent<TextMesh>().text = "Lv."+PetData.GetInstance().GetPetDataLevel((PetData.GetInstance().GetPlayerPetDataLength()));
+		GameObject.Find(upgradePetItem.name+"/ItemPowerText").GetComponent<TextMesh>().text = "Dmg:"+PetData.GetInstance().GetPetDataPower((PetData.GetInstance().GetPlayerPetDataLength()), data.petID);
 		
-		int nextPower = PetData.GetInstance().GetPetDataPower((PetData.GetInstance().GetPlayerPetDataLength()+2), data.petID);
+		int nextPower = PetData.GetInstance().GetPetDataPower((PetData.GetInstance().GetPlayerPetDataLength()+1), data.petID);
 			
 		if(nextPower == -99){
 			GameObject.Find(upgradePetItem.name+"/ItemUpgradeTypeText").GetComponent<TextMesh>().text = "Max";
 		}else{
-			GameObject.Find(upgradePetItem.name+"/ItemUpgradeTypeText").GetComponent<TextMesh>().text = "Dmg:"+PetData.GetInstance().GetPetDataPower((PetData.GetInstance().GetPlayerPetDataLength()+2), data.petID);
+			GameObject.Find(upgradePetItem.name+"/ItemUpgradeTypeText").GetComponent<TextMesh>().text = "Dmg:"+PetData.GetInstance().GetPetDataPower((PetData.GetInstance().GetPlayerPetDataLength()+1), data.petID);
 		}
 		
 		GameObject.Find(upgradePetItem.name+"/ItemSpeedText").GetComponent<TextMesh>().text = "Speed:"+PetData.GetInstance().GetPetDataAttackSpeed(data.petID)+"/s";
@@ -432,6 +432,7 @@ public class UpgradePetPopup : MonoBehaviour {
 		StartCoroutine(UpdatePetListData());
 		
 		CancelDialog();
+		GameData.GetInstance().AddMoney(5);
 	}
 	
 	public void DrawEggTouchEnable(){

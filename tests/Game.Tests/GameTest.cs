@@ -12,6 +12,7 @@ public abstract class GameTest
 		Player.Reset();
 		PlayerPrefs.DeleteAll();
 		GameData.GetInstance().isShowingDailyLoginPopup = false;
+		TutorialHandler.GetInstance().isTutorial = false;
 	}
 
 	protected static string Text(string path) { return GameObject.Find(path).GetComponent<TextMesh>().text; }
