@@ -420,6 +420,7 @@ public class UpgradePetPopup : MonoBehaviour {
 		int currentPetIndex = PetData.GetInstance().GetCurrentPetData() - 1;
 		
 		if(currentPetIndex == curPetIndex){
+			CancelDialog();
 			return;
 		}
 		
