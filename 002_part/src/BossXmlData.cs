@@ -8,5 +8,6 @@ public class BossXmlData {
 	public class BossData {
 		public string bossDescription1;
 		public string bossDescription2;
+		public int bossHP;
 	}
 }

@@ -76,6 +76,27 @@ public class GameData {
 		return PlayerPrefs.GetInt("BossAge" + theme, 0);
 	}
 
+	public void SaveBossAge(int theme, int age){
+		PlayerPrefs.SetInt("BossAge" + theme, age);
+	}
+
+	//----------waves----------
+
+	// the boss wave the player has reached
+	public int GetWave(){
+		return PlayerPrefs.GetInt("Wave", 1);
+	}
+
+	// the wave of lackeys within the current boss wave
+	public int GetLackeyWave(){
+		return PlayerPrefs.GetInt("LackeyWave", 1);
+	}
+
+	// the flying unit's damage
+	public int GetFlyPowerLevel(){
+		return PlayerPrefs.GetInt("FlyPowerLevel", 1);
+	}
+
 	//----------meat (coin) and elixir (money)----------
 
 	public int GetCoin(){

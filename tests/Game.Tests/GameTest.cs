@@ -13,6 +13,9 @@ public abstract class GameTest
 		PlayerPrefs.DeleteAll();
 		GameData.GetInstance().isShowingDailyLoginPopup = false;
 		TutorialHandler.GetInstance().isTutorial = false;
+		PetSkillData skill = PetSkillData.GetInstance();
+		skill.upgradeRangePower = skill.upgradeRangeSpeed = skill.upgradeMeleePower = skill.upgradeMeleeSpeed = 1;
+		skill.upgradeMonsterDropReward = 1;
 	}
 
 	protected static string Text(string path) { return GameObject.Find(path).GetComponent<TextMesh>().text; }

@@ -141,11 +141,21 @@ public class EggTabTests : UpgradeScreenTest
 	{
 		Pets.AddNewEggData();
 		int maxFood = Pets.GetEggDataWithIndex(1).eggMaxFood, grade = Pets.GetEggDataWithIndex(1).eggGrade;
+		GameObject sparkle = new GameObject("MonsterCardEffect");
+		sparkle.AddComponent<SpriteRenderer>();
+		sparkle.AddComponent<MostorCardEffect>();
 		OpenEggTab(100 * maxFood, 0);
+		Assert.False(sparkle.renderer.enabled);
 		TapAndWait("UpgradeEggItem0/FeedBtn");
 		Assert.Equal("1 / " + maxFood, Text("UpgradeEggItem0/ItemEggFood"));
 		Assert.Equal(0.5f / maxFood, GameObject.Find("UpgradeEggItem0/ItemBar").transform.localScale.x, 3);
-		for (int i = 1; i < maxFood; i++) TapAndWait("UpgradeEggItem0/FeedBtn");
+		for (int i = 2; i < maxFood; i++) TapAndWait("UpgradeEggItem0/FeedBtn");
+		Player.Tap("UpgradeEggItem0/FeedBtn");
+		WaitUntil(() => GameObject.Find("UpgradeToPetAnimation") != null, 1);
+		Player.Frame();
+		Assert.True(sparkle.renderer.enabled);
+		Assert.Equal("MonsterCardEffect_1", SpriteName("MonsterCardEffect"));
+		Player.Wait(0.5f);
 		Assert.Equal(0, Pets.GetPlayerEggDataLength());
 		Assert.Equal(1, Pets.GetPlayerPetDataLength());
 		Assert.Equal(grade, Pets.GetPetDataWithIndex(1).petGrade);

@@ -1,0 +1,369 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class ArmyUnitTests : GameTest
+{
+	[Fact]
+	public void AnAttackSendsItsDamageOnceAndFiresTheBulletOfItsKindHalfWay()
+	{
+		BattleScene.Make(50);
+		PlayerPrefs.SetInt("Range1Level", 3);
+		PetSkillData.GetInstance().upgradeRangePower = 1.5f;
+		GameObject unit = BattleScene.Unit("RangeArmy", "XML/Army/Range/Range1.xml", -3);
+		Animator animator = unit.GetComponent<Animator>();
+		animator.Play("ArmySpawn");
+		Player.Wait(1);
+		Assert.True(animator.GetBool("Attack"));
+		animator.Play("ArmyAttack");
+		Player.Wait(0.4f);
+		Assert.Equal(9, MonsterEscapeBar.GetInstance().powerBar);
+		Assert.Null(GameObject.Find("RangeBullet1(Clone)"));
+		Player.Wait(0.2f);
+		GameObject bullet = GameObject.Find("RangeBullet1(Clone)");
+		Assert.Equal(9, bullet.GetComponent<RangeArmyBullet>().bulletDamage);
+		Assert.Equal(-3 + 0.3f + 0.3f, bullet.transform.position.x, 1);
+		Player.Wait(0.5f);
+		Assert.Equal(9, MonsterEscapeBar.GetInstance().powerBar);
+		Assert.False(animator.GetBool("Attack"));
+		Assert.True(animator.GetBool("JumpAttack"));
+	}
+
+	[Fact]
+	public void MeleeAndFlyingUnitsFireTheirOwnBullets()
+	{
+		BattleScene.Make(50);
+		PlayerPrefs.SetInt("Melee2Level", 2);
+		PlayerPrefs.SetInt("FlyPowerLevel", 4);
+		GameObject melee = BattleScene.Unit("MeleeArmy", "XML/Army/Melee/Melee2.xml", -2);
+		GameObject fly = BattleScene.Unit("FlyArmy", "XML/Army/Melee/Melee1.xml", -4);
+		Player.Frame();
+		melee.GetComponent<Animator>().Play("ArmyAttack");
+		fly.GetComponent<Animator>().Play("ArmyAttack");
+		Player.Wait(0.55f);
+		Assert.Equal(8 + 4, MonsterEscapeBar.GetInstance().powerBar);
+		Assert.Equal(4, GameObject.Find("FlyBullet1(Clone)").GetComponent<FlyArmyBullet>().bulletDamage);
+		Assert.Equal(100 - 8, BattleScene.BossHP);
+	}
+
+	[Fact]
+	public void WithoutAFightingBossItWalksAndJumpsBetweenTheSpawnPointAndItsHeight()
+	{
+		GameObject spawn = new GameObject("MeleeTypeSpawnPoint");
+		spawn.transform.position = new Vector3(-3, -1, 0);
+		GameObject unit = BattleScene.Unit("MeleeArmy", "XML/Army/Melee/Melee1.xml", -3);
+		float low = 9, high = -9;
+		for (int i = 0; i < 100; i++)
+		{
+			Player.Frame();
+			low = Math.Min(low, unit.transform.position.y);
+			high = Math.Max(high, unit.transform.position.y);
+		}
+		Assert.True(unit.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Base.ArmyWalk"));
+		Assert.InRange(high, -0.8f, -0.75f);
+		Assert.InRange(low, -1.03f, -0.97f);
+	}
+
+	[Fact]
+	public void WhileTheBossEscapesAUnitIsHeldOneUnitBehindIt()
+	{
+		BattleScene.Make(50);
+		MonsterEscapeBar.GetInstance().escapeTime = 0;
+		GameObject unit = BattleScene.Unit("MeleeArmy", "XML/Army/Melee/Melee1.xml", 2.5f);
+		Player.Wait(0.1f);
+		Assert.Equal(2f, unit.transform.position.x, 3);
+	}
+}
+
+public class BulletTests : GameTest
+{
+	static GameObject Fire(string prefab, float x, float y, int damage)
+	{
+		GameObject bullet = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(prefab));
+		bullet.transform.position = new Vector3(x, y, 0);
+		if (bullet.GetComponent<FlyArmyBullet>() != null) bullet.GetComponent<FlyArmyBullet>().bulletDamage = damage;
+		else bullet.GetComponent<MeleeArmyBullet>().bulletDamage = damage;
+		return bullet;
+	}
+
+	[Fact]
+	public void AMeleeHitPaysAndHurtsAtOnceThenGoesWhenItsSoundEnds()
+	{
+		BattleScene.Make(50);
+		GameObject bullet = Fire("Prefab/Army/Melee/MeleeBullet1", 0, 0, 7);
+		Player.Frame();
+		Assert.Equal(7, GameData.GetInstance().GetCoin());
+		Assert.Equal(93, BattleScene.BossHP);
+		Player.Wait(0.1f);
+		Assert.True(GameObject.Find("CoinIcon").transform.localScale.x > 1);
+		Player.Wait(0.8f);
+		Assert.False(bullet == null);
+		Player.Wait(0.2f);
+		Assert.True(bullet == null);
+	}
+
+	[Fact]
+	public void BonesAndRangeShotsPayOnTouchingTheBossColliderAndNothingOnTheDestroyLine()
+	{
+		BattleScene.Make(50);
+		GameObject bone = Fire("Prefab/Army/FlyBullet1", 0.5f, 1.2f, 3);
+		GameObject shot = Fire("Prefab/Army/Range/RangeBullet2", 0.5f, 1.2f, 5);
+		shot.GetComponent<RangeArmyBullet>().SetArmyID(2);
+		Player.Wait(1);
+		Assert.True(bone == null && shot == null);
+		Assert.Equal(8, GameData.GetInstance().GetCoin());
+		Assert.Equal(92, BattleScene.BossHP);
+
+		GameObject miss = Fire("Prefab/Army/FlyBullet1", 4.5f, 6, 3);
+		Player.Wait(0.8f);
+		Assert.True(miss == null);
+		Assert.Equal(8, GameData.GetInstance().GetCoin());
+	}
+
+	static GameObject PetShot(float x)
+	{
+		GameObject shot = new GameObject("PetBullet");
+		shot.transform.position = new Vector3(x, -1, 0);
+		shot.AddComponent<SpriteRenderer>();
+		shot.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
+		shot.AddComponent<AudioSource>();
+		shot.AddComponent<PetArmyBullet>().bulletDamage = 6;
+		GameObject trail = new GameObject("PetBulletParticle");
+		trail.transform.parent = shot.transform;
+		trail.AddComponent<ParticleSystem>();
+		return shot;
+	}
+
+	[Fact]
+	public void APetShotArcsToTheBossAndPaysOrShrinksAwayIfItMisses()
+	{
+		BattleScene.Make(50);
+		GameObject shot = PetShot(-3);
+		ParticleSystem trail = GameObject.Find("PetBullet/PetBulletParticle").GetComponent<ParticleSystem>();
+		Player.Wait(1.5f);
+		Assert.Equal(6, GameData.GetInstance().GetCoin());
+		Assert.Equal(94, BattleScene.BossHP);
+		Assert.True(trail.emitted > 1);
+		Player.Wait(1);
+		Assert.True(shot == null);
+
+		BattleScene.Boss.GetComponent<BoxCollider2D>().enabled = false;
+		GameObject miss = PetShot(-3);
+		Player.Wait(1.5f);
+		Assert.Equal(1f, miss.transform.localScale.x);
+		Player.Wait(0.3f);
+		Assert.True(miss == null);
+		Assert.Equal(6, GameData.GetInstance().GetCoin());
+	}
+
+	[Fact]
+	public void EnoughHitsKillTheBossAndStartItsDeath()
+	{
+		BattleScene.Make(50);
+		Fire("Prefab/Army/Melee/MeleeBullet1", 0, 0, 60);
+		Fire("Prefab/Army/Melee/MeleeBullet1", 0, 0, 60);
+		Player.Frame();
+		Assert.False(BattleScene.Boss.GetComponent<BossController>().canAttack);
+		Player.Wait(1.1f);
+		Assert.True(GameObject.Find("FireworksParticle ").GetComponent<ParticleSystem>().isPlaying);
+		Assert.True(BattleScene.Boss.transform.localScale.x > 1);
+	}
+}
+
+public class BossAttackEffectTests : GameTest
+{
+	[Fact]
+	public void EffectsMoveGrowAndPlayTheirFramesThenGo()
+	{
+		BattleScene.Make(40);
+		AttackEffectType effects = BattleScene.Boss.AddComponent<AttackEffectType>();
+		Player.Frame();
+		effects.BossAttackType("scale", "Boulder");
+		GameObject boulder = GameObject.Find("BossAttackEffect");
+		Assert.Equal(2f, boulder.transform.position.x);
+		Player.Wait(0.5f);
+		Assert.Equal(0.5f, boulder.transform.localScale.x, 2);
+		Assert.Equal(-1f, boulder.transform.position.x, 2);
+		Player.Wait(0.52f);
+		Assert.True(boulder == null);
+
+		effects.BossAttackType("straight", "Shockwave");
+		GameObject wave = GameObject.Find("BossAttackEffect");
+		Assert.Equal(0.7f + 0.5f, wave.transform.localScale.x, 3);
+		Player.Wait(1.6f);
+		Assert.True(wave == null);
+
+		effects.BossAttackType("firePointAnimation", "Flame");
+		GameObject flame = GameObject.Find("BossAttackEffect");
+		Assert.Equal(1.2f, flame.transform.localScale.x, 3);
+		Player.Wait(0.04f);
+		Assert.Equal("Flame_1", SpriteName("BossAttackEffect"));
+		Player.Wait(0.1f);
+		Assert.Equal("Flame_3", SpriteName("BossAttackEffect"));
+		Player.Wait(0.2f);
+		Assert.True(flame == null);
+
+		effects.BossAttackType("", "Boulder");
+		effects.BossAttackType("scale", "");
+		Player.Frame();
+		Assert.Null(GameObject.Find("BossAttackEffect"));
+	}
+}
+
+public class BossDeathTests : GameTest
+{
+	static int calls;
+
+	static void Kill(int lackeyWave)
+	{
+		PlayerPrefs.SetInt("LackeyWave", lackeyWave);
+		PlayerPrefs.SetInt("Wave", 3);
+		calls = 0;
+		BattleScene.Boss.GetComponent<MonsterCardAnimation>().PlayDeathAnimation(() => calls++);
+	}
+
+	[Fact]
+	public void TheBiggestBossShowsItsAgeCardUntilATapThenItFliesToTheAlbum()
+	{
+		GameObject root = BattleScene.Make(85).transform.parent.gameObject;
+		Kill(5);
+		Player.Wait(1.1f);
+		Assert.True(GameObject.Find("FireworksParticle ").GetComponent<ParticleSystem>().isPlaying);
+		WaitUntil(() => GameObject.Find("Card(Clone)") != null, 3);
+		Assert.Equal(0f, BattleScene.Boss.transform.localScale.y);
+		Assert.True(GameObject.Find("MonsterCardEffect").renderer.enabled);
+		Player.Wait(1);
+		Assert.True(UIHandler.GetInstance().isDimScreen);
+		Assert.Equal("AGE 85M", Text("Card(Clone)/MonsterAge"));
+		Assert.Equal("A moss giant from the old forest.", Text("Card(Clone)/MonsterDescription1"));
+		Assert.Equal("MonsterCard_4", SpriteName("Card(Clone)/Chicken5"));
+		Assert.Equal(1f, GameObject.Find("Card(Clone)").transform.localScale.x);
+		Player.Wait(2);
+		Assert.NotNull(GameObject.Find("Card(Clone)"));
+		Player.Tap("Card(Clone)");
+		Assert.Equal(2, ScrollBackGround.GetInstance().GetCurrentTheme());
+		Assert.False(UIHandler.GetInstance().isDimScreen);
+		Player.Wait(1);
+		Assert.Null(GameObject.Find("Card(Clone)"));
+		Assert.Equal(1, calls);
+		Assert.True(root == null);
+		Assert.Equal(0, GameData.GetInstance().GetCoin());
+		Assert.Equal(1, GameData.GetInstance().GetUnlockThemeStatus(2));
+	}
+
+	[Fact]
+	public void ABossThatIsNotTheBiggestGivesADrumstickCardWorthTheWave()
+	{
+		GameData.GetInstance().SaveBossAge(1, 90);
+		BattleScene.Make(30);
+		Kill(6);
+		WaitUntil(() => GameObject.Find("Card(Clone)") != null, 5);
+		Player.Wait(1);
+		Assert.Equal("DrumsticksCard_2", SpriteName("Card(Clone)/MonsterCard"));
+		Assert.False(GameObject.Find("Card(Clone)/Chicken1").renderer.enabled);
+		Assert.Equal("", Text("Card(Clone)/MonsterAge"));
+		Player.Wait(5.5f);
+		Assert.Equal(300, GameData.GetInstance().GetCoin());
+		Assert.Equal(1, calls);
+		Assert.Equal(90, GameData.GetInstance().GetBossAge(1));
+	}
+
+	[Fact]
+	public void LowerLackeyWavesScatterPickupsThatFlyToTheCoinIcon()
+	{
+		UnityEngine.Random.seed = 7;
+		BattleScene.Make(50);
+		PetSkillData.GetInstance().upgradeMonsterDropReward = 15;
+		Kill(2);
+		Player.Wait(4);
+		Assert.Null(GameObject.Find("Card(Clone)"));
+		Assert.Equal(1, calls);
+		Player.Wait(2);
+		Assert.Equal(15, GameData.GetInstance().GetCoin() + GameData.GetInstance().GetMoney());
+		Assert.Null(GameObject.Find("MonsterMeatReward(Clone)"));
+	}
+
+	[Fact]
+	public void AboutOneInTwentyPickupsIsElixir()
+	{
+		UnityEngine.Random.seed = 1;
+		for (int round = 0; round < 20; round++)
+		{
+			Player.Reset();
+			BattleScene.Make(50);
+			Kill(1);
+			Player.Wait(3);
+		}
+		Assert.Equal(200, GameData.GetInstance().GetCoin() + GameData.GetInstance().GetMoney());
+		Assert.InRange(GameData.GetInstance().GetMoney(), 3, 20);
+	}
+}
+
+public class TrapTests : GameTest
+{
+	static TrapAnimation Trap(bool biggest)
+	{
+		BattleScene.Make(50);
+		GameObject trap = new GameObject("Trap");
+		trap.tag = "Trap";
+		trap.AddComponent<SpriteRenderer>();
+		trap.AddComponent<AudioSource>();
+		foreach (string part in new[] { "LockLeft", "LockRight", "TrapDim" })
+		{
+			GameObject go = new GameObject(part);
+			go.transform.parent = trap.transform;
+			go.AddComponent<SpriteRenderer>();
+			go.AddComponent<AudioSource>();
+		}
+		GameObject.Find("LockLeft").transform.position = new Vector3(-3, 0, 0);
+		GameObject.Find("LockRight").transform.position = new Vector3(3, 0, 0);
+		GameObject.Find("TrapDim").GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
+		GameObject particle = new GameObject("LockParticle");
+		particle.transform.parent = trap.transform;
+		particle.AddComponent<ParticleSystem>();
+		TrapAnimation animation = new GameObject("TrapAnimation").AddComponent<TrapAnimation>();
+		animation.isBigestMonster = biggest;
+		animation.bossAge = 77;
+		return animation;
+	}
+
+	[Fact]
+	public void TheTrapClosesThenTheAgeCardSpinsUpAndFliesToTheAlbum()
+	{
+		TrapAnimation animation = Trap(true);
+		Player.Frame();
+		Assert.InRange(GameObject.Find("Trap").transform.localScale.y, 0f, 0.01f);
+		Assert.Equal(0.5f, BGMusic.getInstance().audio.volume);
+		WaitUntil(() => GameObject.Find("LockLeft").transform.position.x >= 0, 3);
+		Assert.Equal(1f, GameObject.Find("Trap").transform.localScale.y);
+		Assert.Equal(0f, GameObject.Find("LockRight").transform.position.x);
+		Player.Wait(0.1f);
+		Assert.True(GameObject.Find("LockParticle").GetComponent<ParticleSystem>().isPlaying);
+		WaitUntil(() => GameObject.Find("Card(Clone)") != null, 2);
+		Assert.False(GameObject.Find("Trap").renderer.enabled);
+		Assert.Equal(1f, GameObject.Find("TrapDim").GetComponent<SpriteRenderer>().color.a, 1);
+		Assert.Equal("AGE 77M", Text("Card(Clone)/MonsterAge"));
+		Player.Wait(1.5f);
+		Assert.Equal(1f, GameObject.Find("Card(Clone)").transform.localScale.x);
+		Assert.Equal(1, ScrollBackGround.GetInstance().GetCurrentTheme());
+		Player.Wait(1);
+		Assert.Equal(2, ScrollBackGround.GetInstance().GetCurrentTheme());
+		Player.Wait(1);
+		Assert.Null(GameObject.Find("Card(Clone)"));
+		Assert.True(animation == null);
+		Assert.Equal(1f, BGMusic.getInstance().audio.volume);
+		Assert.Equal(500, GameData.GetInstance().GetCoin());
+	}
+
+	[Fact]
+	public void OtherwiseADrumstickCardPaysItsRandomReward()
+	{
+		Trap(false);
+		WaitUntil(() => GameObject.Find("Card(Clone)") != null, 4);
+		string reward = SpriteName("Card(Clone)/Trap");
+		Assert.Equal("DrumsticksCard_3", SpriteName("Card(Clone)/CardName"));
+		Player.Wait(4);
+		int index = int.Parse(reward.Replace("DrumsticksReward_", ""));
+		Assert.Equal(new[] { 500, 1000, 3000, 5000, 1000 }[index], GameData.GetInstance().GetCoin());
+	}
+}
