@@ -62,7 +62,6 @@ namespace UnityEngine
 			if (!asset) Scene.roots.Add(this);
 		}
 
-		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		public void SetActive(bool value)
 		{
@@ -171,11 +170,6 @@ namespace UnityEngine
 			Scene.Step(co);
 			return co;
 		}
-
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine co in Scene.coroutines) if (co.owner == (object)this) co.done = true;
-		}
 	}
 
 	public class Transform : Component, IEnumerable
@@ -234,7 +228,6 @@ namespace UnityEngine
 		/// <summary>Moves along the object's own axes.</summary>
 		public void Translate(float x, float y, float z) { position = position + rot * new Vector3(x, y, z); }
 
-		public int childCount { get { return children.Count; } }
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 	}
 

@@ -172,7 +172,6 @@ namespace UnityEngine
 			return values;
 		}
 
-		public static bool HasKey(string key) { return Values().ContainsKey(key); }
 		public static void SetInt(string key, int value) { Values()[key] = value.ToString(CultureInfo.InvariantCulture); }
 		public static void SetFloat(string key, float value) { Values()[key] = value.ToString("R", CultureInfo.InvariantCulture); }
 		public static void SetString(string key, string value) { Values()[key] = value; }
