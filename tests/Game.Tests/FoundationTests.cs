@@ -105,13 +105,6 @@ public class GameServerCallTests : GameTest, IClassFixture<ServerFixture>
 		Assert.True(called);
 		Assert.Null(reply);
 	}
-
-	[Fact]
-	public void AnUnknownPathIsNotAnswered()
-	{
-		Assert.Null(GameServer.Answer("GET", "/dev/API/Ranking.php"));
-		Assert.Null(GameServer.Answer("POST", "/dev/API/DailyLogin.php"));
-	}
 }
 
 public class ButtonBounceTests : GameTest

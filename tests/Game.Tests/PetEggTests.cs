@@ -144,7 +144,9 @@ public class EggTabTests : UpgradeScreenTest
 		GameObject sparkle = new GameObject("MonsterCardEffect");
 		sparkle.AddComponent<SpriteRenderer>();
 		sparkle.AddComponent<MostorCardEffect>();
-		OpenEggTab(100 * maxFood, 0);
+		Open(100 * maxFood, 0);
+		Press("PetTab");
+		Press("EggTab");
 		Assert.False(sparkle.renderer.enabled);
 		TapAndWait("UpgradeEggItem0/FeedBtn");
 		Assert.Equal("1 / " + maxFood, Text("UpgradeEggItem0/ItemEggFood"));
@@ -165,6 +167,9 @@ public class EggTabTests : UpgradeScreenTest
 		TapAndWait("UpgradeToPetAnimation");
 		Assert.Null(GameObject.Find("UpgradeToPetAnimation"));
 		Assert.Null(GameObject.Find("UpgradeEggItem0"));
+		Assert.Equal("Lv.1", Text("UpgradePetItem0/ItemLevelText"));
+		Assert.Equal("Dmg:" + Pets.GetPetDataPower(1, Pets.GetPetDataWithIndex(1).petID), Text("UpgradePetItem0/ItemPowerText"));
+		Assert.Equal("Max", Text("UpgradePetItem0/ItemUpgradeTypeText"));
 	}
 
 	[Fact]
