@@ -24,7 +24,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		public int sortingOrder;
 		Material mat;
-		public Material material { get { return mat ?? (mat = new Material()); } set { mat = value; } }
+		public Material material { get { return mat ?? (mat = new Material()); } }
 	}
 
 	public class SpriteRenderer : Renderer
@@ -46,13 +46,10 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1;
 		internal double playingUntil = -1;
-		/// <summary>The clips started, for a host to read.</summary>
-		public readonly List<AudioClip> played = new List<AudioClip>();
 		public bool isPlaying { get { return Time.now < playingUntil; } }
 		public void Play() { PlayOneShot(clip); }
 		public void PlayOneShot(AudioClip c)
 		{
-			played.Add(c);
 			playingUntil = Time.now + 1.0;
 		}
 		public void Stop() { playingUntil = -1; }
