@@ -1,5 +1,5 @@
 // The host example: plays the engine's part of loading, looping and input for the game's scripts.
-// Steps, run in order: intro FOLDER, open NAME, tap PATH, drag PATH DY, wait SECONDS, dump.
+// Steps, run in order: intro FOLDER, open NAME, battle, tap PATH, drag PATH DY, wait SECONDS, dump.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -18,6 +18,7 @@ static class Program
 			{
 				case "intro": Intro(args[++i]); break;
 				case "open": UIHandler.GetInstance().OpenPopup(args[++i]); Player.Frame(); break;
+				case "battle": BattleScene.Make(0); new GameObject("ArmyAnimatorControllers").AddComponent<ArmyAnimatorControllers>(); break;
 				case "tap": Player.Tap(args[++i]); break;
 				case "drag": Player.Drag(args[++i], float.Parse(args[++i], CultureInfo.InvariantCulture)); break;
 				case "wait": Player.Wait(float.Parse(args[++i], CultureInfo.InvariantCulture)); break;
@@ -56,5 +57,25 @@ static class Program
 			}
 		}
 		Console.WriteLine("level " + Application.loadedLevelName + " loaded at " + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + " s");
+	}
+}
+
+/// <summary>Plays the part of the army units' Animator controllers, which are engine assets: a unit
+/// starts in ArmySpawn and, when that clip ends or a bool changes, goes to the state its bools
+/// name.</summary>
+class ArmyAnimatorControllers : MonoBehaviour
+{
+	void Update()
+	{
+		foreach (string tag in new[] { "RangeArmy", "MeleeArmy" })
+			foreach (GameObject unit in GameObject.FindGameObjectsWithTag(tag))
+			{
+				Animator animator = unit.GetComponent<Animator>();
+				AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo(0);
+				string next = animator.GetBool("Death") ? "ArmyDeath" : animator.GetBool("Win") ? "ArmyWin"
+					: animator.GetBool("Attack") ? "ArmyAttack" : animator.GetBool("JumpAttack") ? "ArmyIsJumping" : "ArmyWalk";
+				if (state.IsName("Base.")) animator.Play("ArmySpawn");
+				else if (state.IsName("Base.ArmySpawn") ? state.normalizedTime >= 1 : !state.IsName("Base." + next)) animator.Play(next);
+			}
 	}
 }

@@ -15,4 +15,6 @@ public class ArmyData {
 	public int unlockThemeID;
 	public float firePointOffsetX;
 	public float firePointOffsetY;
+	// "Range" or "Melee", the folder the unit is read from; set by GameData.SummonUnitList.
+	public string armyType;
 }

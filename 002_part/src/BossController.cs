@@ -13,11 +13,10 @@ public class BossController : MonoBehaviour {
 	public bool canAttack;
 	private int theme;
 
-	void Start () {
+	// The age and the album card are decided here, before MonsterCardAnimation's Start picks where
+	// the card flies.
+	void Awake () {
 		theme = ScrollBackGround.GetInstance().GetCurrentTheme();
-		LoadXMLData.getInstance().LoadXML("boss", "XML/Boss/Boss" + theme + ".xml");
-		bossXmlData = LoadXMLData.getInstance().GetBossXmlData();
-		hp = bossXmlData.Data.bossHP;
 		maxAge = GameData.GetInstance().xmlData.Data.maxBossAge;
 		// A boss comes at a random age unless the scene gave it one.
 		if(age <= 0){
@@ -27,6 +26,14 @@ public class BossController : MonoBehaviour {
 		MonsterCardAnimation cardAnimation = GetComponent<MonsterCardAnimation>();
 		cardAnimation.bossAge = age;
 		cardAnimation.isBigestMonster = age > GameData.GetInstance().GetBossAge(theme);
+	}
+
+	void Start () {
+		LoadXMLData.getInstance().LoadXML("boss", "XML/Boss/Boss" + theme + ".xml");
+		bossXmlData = LoadXMLData.getInstance().GetBossXmlData();
+		hp = bossXmlData.Data.bossHP;
+		// Each boss has its own escape time.
+		MonsterEscapeBar.GetInstance().escapeTimer = 0;
 		canAttack = true;
 	}
 
@@ -38,7 +45,8 @@ public class BossController : MonoBehaviour {
 		if(hp <= 0){
 			canAttack = false;
 			MonsterCardAnimation cardAnimation = GetComponent<MonsterCardAnimation>();
-			if(cardAnimation.isBigestMonster){
+			// The card, and with it the album's age, shows only from lackey wave 5.
+			if(cardAnimation.isBigestMonster && GameData.GetInstance().GetLackeyWave() >= 5){
 				GameData.GetInstance().SaveBossAge(theme, age);
 			}
 			cardAnimation.PlayDeathAnimation(null);

@@ -238,6 +238,7 @@ public class GameData {
 			foreach(string kind in new string[]{"Range", "Melee"}){
 				LoadXMLData.getInstance().LoadXML("army", "XML/Army/" + kind + "/" + kind + i + ".xml");
 				ArmyXmlData unit = LoadXMLData.getInstance().GetArmyXmlData();
+				unit.Data.armyType = kind;
 				if(GetUnlockThemeStatus(unit.Data.unlockThemeID) != 0){
 					summonUnitList.Add(unit);
 				}

@@ -1,12 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// The selected pet in battle (tagged Pet): its damage and attack speed come from PetData.
+/// The selected pet in battle (tagged Pet): its damage and attack speed come from PetData. It fires
+/// at the boss every petAttackSpeed seconds while the boss can be attacked and isn't escaping.
 /// </summary>
 public class PetController : MonoBehaviour {
 
 	public int petPower;
 	public float petAttackSpeed;
+	private int petID;
+	private float attackTimer;
+	private int bulletCount;
 
 	void Start(){
 		UpdatePetData();
@@ -19,8 +23,28 @@ public class PetController : MonoBehaviour {
 			return;
 		}
 		PetData.SavePetData pet = PetData.GetInstance().GetPetDataWithIndex(index);
+		petID = pet.petID;
 		petPower = PetData.GetInstance().GetPetDataPower(index, pet.petID);
 		petAttackSpeed = PetData.GetInstance().GetPetDataAttackSpeed(pet.petID);
+	}
+
+	void Update(){
+		GameObject boss = GameObject.FindGameObjectWithTag("Boss");
+		if(boss == null || !boss.GetComponent<BossController>().canAttack || MonsterEscapeBar.GetInstance().CheckEscape()){
+			return;
+		}
+		attackTimer += Time.deltaTime;
+		if(attackTimer < petAttackSpeed){
+			return;
+		}
+		attackTimer = 0;
+		GameObject bullet = (GameObject)Instantiate(Resources.Load("Prefab/Army/PetBullet"));
+		// Each shot has a name of its own, because PetArmyBullet finds its particle by name.
+		bulletCount++;
+		bullet.name = "PetBullet" + bulletCount;
+		bullet.transform.position = transform.position;
+		bullet.GetComponent<PetArmyBullet>().bulletDamage = petPower;
+		bullet.GetComponent<PetArmyBullet>().SetPetID(petID);
 	}
 
 	// Removes this pet from battle.

@@ -75,6 +75,55 @@ public class ArmyUnitTests : GameTest
 	}
 }
 
+public class BattleSceneTests : GameTest
+{
+	[Fact]
+	public void AnUnlockedSummonMakesAUnitOfItsKindAtEachSummonTime()
+	{
+		PlayerPrefs.SetInt("SummonRangeLevel", 2);
+		BattleScene.Make(50);
+		Player.Wait(7.9f);
+		Assert.Empty(GameObject.FindGameObjectsWithTag("RangeArmy"));
+		Player.Wait(0.2f);
+		GameObject unit = GameObject.Find("RangeArmy1");
+		Assert.Equal("RangeArmy", unit.tag);
+		Assert.Equal(-3f, unit.transform.position.x);
+		Player.Wait(8);
+		Assert.InRange(unit.GetComponent<ArmyController>().displayArmyID, 1, 2);
+		Assert.NotNull(GameObject.Find("RangeArmy2"));
+		Assert.Empty(GameObject.FindGameObjectsWithTag("MeleeArmy"));
+	}
+
+	[Fact]
+	public void TheSelectedPetShootsAtItsSpeedWithItsPowerUntilTheBossEscapes()
+	{
+		PlayerPrefs.SetString("PetData", "2,1,1,3");
+		PetData.GetInstance().SelectedPetData(1);
+		BattleScene.Make(50);
+		Player.Wait(1.9f);
+		Assert.Null(GameObject.Find("PetBullet1"));
+		Player.Wait(0.1f);
+		Assert.Equal(24, GameObject.Find("PetBullet1").GetComponent<PetArmyBullet>().bulletDamage);
+		Player.Wait(1.5f);
+		Assert.Equal(100 - 24, BattleScene.BossHP);
+		MonsterEscapeBar.GetInstance().escapeTime = 0;
+		Player.Wait(3);
+		Assert.Null(GameObject.Find("PetBullet2"));
+	}
+
+	[Fact]
+	public void EachNewBossHasItsOwnEscapeTime()
+	{
+		GameObject first = BattleScene.Make(50);
+		Player.Wait(30);
+		Assert.True(MonsterEscapeBar.GetInstance().CheckEscape());
+		UnityEngine.Object.Destroy(first.transform.parent.gameObject);
+		BattleScene.MakeBoss(50);
+		Player.Frame();
+		Assert.False(MonsterEscapeBar.GetInstance().CheckEscape());
+	}
+}
+
 public class BulletTests : GameTest
 {
 	static GameObject Fire(string prefab, float x, float y, int damage)
@@ -262,10 +311,27 @@ public class BossDeathTests : GameTest
 		Assert.Equal("DrumsticksCard_2", SpriteName("Card(Clone)/MonsterCard"));
 		Assert.False(GameObject.Find("Card(Clone)/Chicken1").renderer.enabled);
 		Assert.Equal("", Text("Card(Clone)/MonsterAge"));
-		Player.Wait(5.5f);
+		GameObject card = GameObject.Find("Card(Clone)");
+		WaitUntil(() => card.transform.localScale.x < 0.3f, 6);
+		Assert.True(card.transform.position.x < -1);
+		Player.Wait(0.5f);
 		Assert.Equal(300, GameData.GetInstance().GetCoin());
 		Assert.Equal(1, calls);
 		Assert.Equal(90, GameData.GetInstance().GetBossAge(1));
+	}
+
+	[Fact]
+	public void TheAlbumKeepsAKilledBossAgeOnlyWhenItsCardShows()
+	{
+		PlayerPrefs.SetInt("LackeyWave", 2);
+		BattleScene.Make(80).GetComponent<BossController>().reduceHP(100);
+		Player.Wait(6);
+		Assert.Equal(0, GameData.GetInstance().GetBossAge(1));
+		PlayerPrefs.SetInt("LackeyWave", 5);
+		BattleScene.MakeBoss(80);
+		Player.Frame();
+		BattleScene.Boss.GetComponent<BossController>().reduceHP(100);
+		Assert.Equal(80, GameData.GetInstance().GetBossAge(1));
 	}
 
 	[Fact]
