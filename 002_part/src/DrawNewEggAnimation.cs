@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Shows the egg just drawn, of its grade, growing into view; then touchToContinue is set and the
-/// next tap runs the callback once and removes the animation.
+/// release of the next tap runs the callback once and removes the animation.
 /// </summary>
 public class DrawNewEggAnimation : MonoBehaviour {
 
@@ -24,7 +24,7 @@ public class DrawNewEggAnimation : MonoBehaviour {
 			float scale = Mathf.Clamp01(transform.localScale.x + Time.deltaTime * speed);
 			transform.localScale = new Vector2(scale, scale);
 			touchToContinue = scale >= 1;
-		}else if(Input.GetMouseButtonDown(0)){
+		}else if(Input.GetMouseButtonUp(0)){
 			touchToContinue = false;
 			if(cb != null){
 				cb();

@@ -24,7 +24,7 @@ public class PetController : MonoBehaviour {
 		}
 		PetData.SavePetData pet = PetData.GetInstance().GetPetDataWithIndex(index);
 		petID = pet.petID;
-		petPower = PetData.GetInstance().GetPetDataPower(index, pet.petID);
+		petPower = PetData.GetInstance().GetPetDataPower(pet.petLevel, pet.petID);
 		petAttackSpeed = PetData.GetInstance().GetPetDataAttackSpeed(pet.petID);
 	}
 

@@ -115,15 +115,10 @@ public class PetData {
 		return GetPetDataWithIndex(index).petLevel;
 	}
 
-	/// <summary>
-	/// The damage of that pet kind at the level of the pet at that index, or -99 where no pet stands.
-	/// </summary>
-	public int GetPetDataPower(int index, int petID){
-		if(index < 1 || index > GetPlayerPetDataLength()){
-			return -99;
-		}
+	// The damage of that pet kind at that level.
+	public int GetPetDataPower(int level, int petID){
 		LoadXMLData.getInstance().LoadXML("pet", "XML/Pet/Pet" + petID + ".xml");
-		return LoadXMLData.getInstance().GetPetXmlData().Data.basePower * GetPetDataLevel(index);
+		return LoadXMLData.getInstance().GetPetXmlData().Data.basePower * level;
 	}
 
 	public float GetPetDataAttackSpeed(int petID){

@@ -16,6 +16,11 @@ public class PetSkillData {
 	public static PetSkillData GetInstance(){
 		if(instance == null){
 			instance = new PetSkillData();
+			// The saved selected pet's skill holds from the start.
+			int currentPet = PetData.GetInstance().GetCurrentPetData();
+			if(currentPet != 0){
+				instance.UpdatePetSkillEffectHandler(PetData.GetInstance().GetPetDataWithIndex(currentPet).petSkillID);
+			}
 		}
 		return instance;
 	}

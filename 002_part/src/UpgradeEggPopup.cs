@@ -264,6 +264,10 @@ public class UpgradeEggPopup : MonoBehaviour
 	{
 		Debug.Log ("AddNewEgg==");
 		PetData.GetInstance ().AddNewEggData ();
+		// InitEggListData builds every row, this one too, when the egg tab first opens.
+		if (isFirstTime == false) {
+			return;
+		}
 
 		// Rows use zero-based names and positions, while GetEggDataWithIndex is given a one-based
 		// index, so the new egg is both "count - 1" and "index + 1".

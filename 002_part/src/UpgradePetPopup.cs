@@ -111,17 +111,11 @@ public class UpgradePetPopup : MonoBehaviour {
 			
 			GameObject.Find(upgradePetItem.name+"/ItemName").GetComponent<TextMesh>().text = data.Data.petName;
 			GameObject.Find(upgradePetItem.name+"/ItemLevelText").GetComponent<TextMesh>().text = "Lv."+PetData.GetInstance().GetPetDataLevel((i+1));
-			GameObject.Find(upgradePetItem.name+"/ItemPowerText").GetComponent<TextMesh>().text = "Dmg:"+PetData.GetInstance().GetPetDataPower((i+1), pet[i].petID);
+			GameObject.Find(upgradePetItem.name+"/ItemPowerText").GetComponent<TextMesh>().text = "Dmg:"+PetData.GetInstance().GetPetDataPower(PetData.GetInstance().GetPetDataLevel((i+1)), pet[i].petID);
 			
-			int nextPower = PetData.GetInstance().GetPetDataPower((i+2), pet[i].petID);
-			
-			// A result of -99 means there is no next value, so the row shows "Max" instead of a
-			// damage figure.
-			if(nextPower == -99){
-				GameObject.Find(upgradePetItem.name+"/ItemUpgradeTypeText").GetComponent<TextMesh>().text = "Max";
-			}else{
-				GameObject.Find(upgradePetItem.name+"/ItemUpgradeTypeText").GetComponent<TextMesh>().text = "Dmg:"+PetData.GetInstance().GetPetDataPower((i+2), pet[i].petID);
-			}
+			// The damage one level up.
+			int nextPower = PetData.GetInstance().GetPetDataPower(PetData.GetInstance().GetPetDataLevel((i+1))+1, pet[i].petID);
+			GameObject.Find(upgradePetItem.name+"/ItemUpgradeTypeText").GetComponent<TextMesh>().text = "Dmg:"+nextPower;
 			
 			GameObject.Find(upgradePetItem.name+"/ItemSpeedText").GetComponent<TextMesh>().text = "Speed:"+PetData.GetInstance().GetPetDataAttackSpeed(pet[i].petID)+"/s";
 			GameObject.Find(upgradePetItem.name+"/ItemPrice").GetComponent<TextMesh>().text = "x10";
@@ -205,15 +199,10 @@ public class UpgradePetPopup : MonoBehaviour {
 		
 		GameObject.Find(upgradePetItem.name+"/ItemName").GetComponent<TextMesh>().text = petData.Data.petName;
 		GameObject.Find(upgradePetItem.name+"/ItemLevelText").GetComponent<TextMesh>().text = "Lv."+PetData.GetInstance().GetPetDataLevel((PetData.GetInstance().GetPlayerPetDataLength()));
-		GameObject.Find(upgradePetItem.name+"/ItemPowerText").GetComponent<TextMesh>().text = "Dmg:"+PetData.GetInstance().GetPetDataPower((PetData.GetInstance().GetPlayerPetDataLength()), data.petID);
+		GameObject.Find(upgradePetItem.name+"/ItemPowerText").GetComponent<TextMesh>().text = "Dmg:"+PetData.GetInstance().GetPetDataPower(data.petLevel, data.petID);
 		
-		int nextPower = PetData.GetInstance().GetPetDataPower((PetData.GetInstance().GetPlayerPetDataLength()+1), data.petID);
-			
-		if(nextPower == -99){
-			GameObject.Find(upgradePetItem.name+"/ItemUpgradeTypeText").GetComponent<TextMesh>().text = "Max";
-		}else{
-			GameObject.Find(upgradePetItem.name+"/ItemUpgradeTypeText").GetComponent<TextMesh>().text = "Dmg:"+PetData.GetInstance().GetPetDataPower((PetData.GetInstance().GetPlayerPetDataLength()+1), data.petID);
-		}
+		int nextPower = PetData.GetInstance().GetPetDataPower(data.petLevel+1, data.petID);
+		GameObject.Find(upgradePetItem.name+"/ItemUpgradeTypeText").GetComponent<TextMesh>().text = "Dmg:"+nextPower;
 		
 		GameObject.Find(upgradePetItem.name+"/ItemSpeedText").GetComponent<TextMesh>().text = "Speed:"+PetData.GetInstance().GetPetDataAttackSpeed(data.petID)+"/s";
 		GameObject.Find(upgradePetItem.name+"/ItemPrice").GetComponent<TextMesh>().text = "x10";
@@ -289,15 +278,11 @@ public class UpgradePetPopup : MonoBehaviour {
 			
 			GameObject.Find(upgradePetItem.name+"/ItemName").GetComponent<TextMesh>().text = data.Data.petName;
 			GameObject.Find(upgradePetItem.name+"/ItemLevelText").GetComponent<TextMesh>().text = "Lv."+PetData.GetInstance().GetPetDataLevel((i+1));
-			GameObject.Find(upgradePetItem.name+"/ItemPowerText").GetComponent<TextMesh>().text = "Dmg:"+PetData.GetInstance().GetPetDataPower((i+1), pet[i].petID);
+			GameObject.Find(upgradePetItem.name+"/ItemPowerText").GetComponent<TextMesh>().text = "Dmg:"+PetData.GetInstance().GetPetDataPower(PetData.GetInstance().GetPetDataLevel((i+1)), pet[i].petID);
 			
-			int nextPower = PetData.GetInstance().GetPetDataPower((i+2), pet[i].petID);
-			
-			if(nextPower == -99){
-				GameObject.Find(upgradePetItem.name+"/ItemUpgradeTypeText").GetComponent<TextMesh>().text = "Max";
-			}else{
-				GameObject.Find(upgradePetItem.name+"/ItemUpgradeTypeText").GetComponent<TextMesh>().text = "Dmg:"+PetData.GetInstance().GetPetDataPower((i+2), pet[i].petID);
-			}
+			// The damage one level up.
+			int nextPower = PetData.GetInstance().GetPetDataPower(PetData.GetInstance().GetPetDataLevel((i+1))+1, pet[i].petID);
+			GameObject.Find(upgradePetItem.name+"/ItemUpgradeTypeText").GetComponent<TextMesh>().text = "Dmg:"+nextPower;
 			
 			GameObject.Find(upgradePetItem.name+"/ItemSpeedText").GetComponent<TextMesh>().text = "Speed:"+PetData.GetInstance().GetPetDataAttackSpeed(pet[i].petID)+"/s";
 			GameObject.Find(upgradePetItem.name+"/ItemPrice").GetComponent<TextMesh>().text = "x10";
@@ -329,6 +314,7 @@ public class UpgradePetPopup : MonoBehaviour {
 			popup.GetComponent<WarnningDialog>().SetDialogData("You Need more Elixir.", CancelDialog, base.gameObject.GetComponent<UpgradeArmyPopup>().WarnningDialogGoToShopPage);
 			canTouch = false;
 			base.gameObject.GetComponent<UpgradeArmyPopup>().canTouch = false;
+			base.gameObject.GetComponent<UpgradeArmyPopup>().SetUpgradeDialogBGPopup(true, 0.5f);
 			shownWarnningDialog = true;
 			return;
 		}

@@ -30,6 +30,20 @@ public class ArmyUnitTests : GameTest
 	}
 
 	[Fact]
+	public void TheSkillOfThePetSavedAsSelectedHoldsInANewRun()
+	{
+		PlayerPrefs.SetString("PetData", "1,1,1,1");
+		PlayerPrefs.SetInt("CurrentPet", 1);
+		PlayerPrefs.SetInt("Range1Level", 6);
+		BattleScene.Make(50);
+		GameObject unit = BattleScene.Unit("RangeArmy", "XML/Army/Range/Range1.xml", -3);
+		Player.Frame();
+		unit.GetComponent<Animator>().Play("ArmyAttack");
+		Player.Frame();
+		Assert.Equal(12, MonsterEscapeBar.GetInstance().powerBar);
+	}
+
+	[Fact]
 	public void MeleeAndFlyingUnitsFireTheirOwnBullets()
 	{
 		BattleScene.Make(50);

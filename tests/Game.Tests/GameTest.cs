@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -13,9 +14,8 @@ public abstract class GameTest
 		PlayerPrefs.DeleteAll();
 		GameData.GetInstance().isShowingDailyLoginPopup = false;
 		TutorialHandler.GetInstance().isTutorial = false;
-		PetSkillData skill = PetSkillData.GetInstance();
-		skill.upgradeRangePower = skill.upgradeRangeSpeed = skill.upgradeMeleePower = skill.upgradeMeleeSpeed = 1;
-		skill.upgradeMonsterDropReward = 1;
+		// A new run makes the pet skill afresh from the saved selected pet.
+		typeof(PetSkillData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
 	protected static string Text(string path) { return GameObject.Find(path).GetComponent<TextMesh>().text; }
@@ -24,6 +24,12 @@ public abstract class GameTest
 	{
 		Sprite sprite = GameObject.Find(path).GetComponent<SpriteRenderer>().sprite;
 		return sprite == null ? null : sprite.name;
+	}
+
+	/// <summary>How many objects of that name the scene holds.</summary>
+	protected static int Count(string name)
+	{
+		return Array.FindAll(Player.Dump().Split('\n'), line => line.TrimStart().StartsWith(name + " ")).Length;
 	}
 
 	/// <summary>Runs frames until the condition holds, at most that much game time.</summary>

@@ -32,8 +32,10 @@ public class PetTabTests : UpgradeScreenTest
 		Assert.Null(SpriteName("UpgradePetItem0/PetStar1"));
 		Assert.Equal("Row_starwhite", SpriteName("UpgradePetItem1/PetStar2"));
 		Assert.Equal("Lv.3", Text("UpgradePetItem1/ItemLevelText"));
-		Assert.Equal("Dmg:" + Pets.GetPetDataPower(2, Pets.GetPetDataWithIndex(2).petID), Text("UpgradePetItem1/ItemPowerText"));
-		Assert.Equal("Max", Text("UpgradePetItem1/ItemUpgradeTypeText"));
+		int second = Pets.GetPetDataWithIndex(2).petID;
+		Assert.Equal("Dmg:" + Pets.GetPetDataPower(3, second), Text("UpgradePetItem1/ItemPowerText"));
+		Assert.Equal("Dmg:" + Pets.GetPetDataPower(4, second), Text("UpgradePetItem1/ItemUpgradeTypeText"));
+		Assert.Equal("Dmg:" + Pets.GetPetDataPower(2, Pets.GetPetDataWithIndex(1).petID), Text("UpgradePetItem0/ItemUpgradeTypeText"));
 		Assert.Equal("Speed:" + Pets.GetPetDataAttackSpeed(Pets.GetPetDataWithIndex(1).petID) + "/s", Text("UpgradePetItem0/ItemSpeedText"));
 		Assert.Equal(PetSkillData.GetInstance().GetPetSkillData(Pets.GetPetDataWithIndex(1).petSkillID).Data.skillDescrption, Text("UpgradePetItem0/ItemSkillDescriptionText"));
 		Assert.Equal("Unselect", Text("UpgradePetItem0/ItemSelectText"));
@@ -49,7 +51,10 @@ public class PetTabTests : UpgradeScreenTest
 		Assert.Equal("Lv.2", Text("UpgradePetItem0/ItemLevelText"));
 		TapAndWait("UpgradePetItem0/UpgradeBtn");
 		Assert.Equal("You Need more Elixir.", Text("WarnningDescription"));
+		TapAndWait("UpgradePetItem0/UpgradeBtn");
+		Assert.Equal(1, Count("WarnningDialog"));
 		Yes();
+		Assert.Null(GameObject.Find("WarnningDialog"));
 		Assert.NotNull(GameObject.Find("ShopPopup(Clone)"));
 		Assert.Equal(2, Pets.GetPetDataLevel(1));
 	}
@@ -129,6 +134,7 @@ public class EggTabTests : UpgradeScreenTest
 		Assert.Equal("Egg_" + egg.eggGrade, animation.GetComponent<SpriteRenderer>().sprite.name);
 		TapAndWait("DrawNewEggAnimation");
 		Assert.Null(GameObject.Find("DrawNewEggAnimation"));
+		Assert.Null(GameObject.Find("WarnningDialog"));
 		Player.Wait(1.5f);
 		Press("eggGachaItem/ItemBG");
 		Assert.Equal("You Need more Elixir.", Text("WarnningDescription"));
@@ -169,7 +175,21 @@ public class EggTabTests : UpgradeScreenTest
 		Assert.Null(GameObject.Find("UpgradeEggItem0"));
 		Assert.Equal("Lv.1", Text("UpgradePetItem0/ItemLevelText"));
 		Assert.Equal("Dmg:" + Pets.GetPetDataPower(1, Pets.GetPetDataWithIndex(1).petID), Text("UpgradePetItem0/ItemPowerText"));
-		Assert.Equal("Max", Text("UpgradePetItem0/ItemUpgradeTypeText"));
+		Assert.Equal("Dmg:" + Pets.GetPetDataPower(2, Pets.GetPetDataWithIndex(1).petID), Text("UpgradePetItem0/ItemUpgradeTypeText"));
+		Assert.Null(GameObject.Find("WarnningDialog"));
+	}
+
+	[Fact]
+	public void ADrawFromThePetTabGivesOneEggRow()
+	{
+		Open(0, 50);
+		Press("PetTab");
+		Press("petGachaItem/ItemBG");
+		Yes();
+		Player.Wait(1);
+		TapAndWait("DrawNewEggAnimation");
+		Press("EggTab");
+		Assert.Equal(1, Count("UpgradeEggItem0"));
 	}
 
 	[Fact]
