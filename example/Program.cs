@@ -31,6 +31,8 @@ static class Program
 				Player.LastUrl = null;
 			}
 		}
+		// The engine saves PlayerPrefs when the game quits.
+		PlayerPrefs.Save();
 		return 0;
 	}
 

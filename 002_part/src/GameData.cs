@@ -216,11 +216,19 @@ public class GameData {
 	/// </summary>
 	public string computingCoinToString(int amount){
 		if(amount >= 1000000){
-			return Math.Round(amount / 1000000.0, 1, MidpointRounding.ToZero).ToString(System.Globalization.CultureInfo.InvariantCulture) + "M";
+			return computingTenthsToString(amount / 100000) + "M";
 		}else if(amount >= 1000){
-			return Math.Round(amount / 1000.0, 1, MidpointRounding.ToZero).ToString(System.Globalization.CultureInfo.InvariantCulture) + "K";
+			return computingTenthsToString(amount / 100) + "K";
 		}
 		return "" + amount;
+	}
+
+	// A count of tenths as "2" or "2.3".
+	private string computingTenthsToString(int tenths){
+		if(tenths % 10 == 0){
+			return "" + tenths / 10;
+		}
+		return tenths / 10 + "." + tenths % 10;
 	}
 
 	// 0 while the theme is locked; theme 1 is open from the start.

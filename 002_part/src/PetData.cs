@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The player's eggs and pets, saved in PlayerPrefs, and the selected pet. Most lookups take the
-/// 1-based index their callers pass; the two removals take a 0-based row index.
+/// 1-based index their callers pass; the two removals and FeedEggDataAmount take a 0-based row
+/// index.
 /// </summary>
 public class PetData {
 
@@ -40,26 +41,56 @@ public class PetData {
 		List<int[]> list = new List<int[]>();
 		foreach(string entry in PlayerPrefs.GetString(key, "").Split(';')){
 			if(entry.Length > 0){
-				list.Add(System.Array.ConvertAll(entry.Split(','), int.Parse));
+				string[] fields = entry.Split(',');
+				int[] values = new int[fields.Length];
+				for(int i = 0; i < fields.Length; i++){
+					values[i] = int.Parse(fields[i]);
+				}
+				list.Add(values);
 			}
 		}
 		return list;
 	}
 
 	private void Save(string key, List<int[]> list){
-		List<string> entries = new List<string>();
+		string text = "";
 		foreach(int[] values in list){
-			entries.Add(string.Join(",", values));
+			if(text.Length > 0){
+				text += ";";
+			}
+			for(int i = 0; i < values.Length; i++){
+				if(i > 0){
+					text += ",";
+				}
+				text += values[i];
+			}
 		}
-		PlayerPrefs.SetString(key, string.Join(";", entries));
+		PlayerPrefs.SetString(key, text);
 	}
 
 	public SaveEggData[] GetAllEggData(){
-		return Load("EggData").ConvertAll(e => new SaveEggData{eggGrade = e[0], eggFood = e[1], eggMaxFood = e[2]}).ToArray();
+		List<int[]> eggs = Load("EggData");
+		SaveEggData[] allEggs = new SaveEggData[eggs.Count];
+		for(int i = 0; i < eggs.Count; i++){
+			allEggs[i] = new SaveEggData();
+			allEggs[i].eggGrade = eggs[i][0];
+			allEggs[i].eggFood = eggs[i][1];
+			allEggs[i].eggMaxFood = eggs[i][2];
+		}
+		return allEggs;
 	}
 
 	public SavePetData[] GetAllPetData(){
-		return Load("PetData").ConvertAll(p => new SavePetData{petID = p[0], petGrade = p[1], petSkillID = p[2], petLevel = p[3]}).ToArray();
+		List<int[]> pets = Load("PetData");
+		SavePetData[] allPets = new SavePetData[pets.Count];
+		for(int i = 0; i < pets.Count; i++){
+			allPets[i] = new SavePetData();
+			allPets[i].petID = pets[i][0];
+			allPets[i].petGrade = pets[i][1];
+			allPets[i].petSkillID = pets[i][2];
+			allPets[i].petLevel = pets[i][3];
+		}
+		return allPets;
 	}
 
 	public int GetPlayerEggDataLength(){

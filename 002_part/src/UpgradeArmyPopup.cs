@@ -629,7 +629,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 				Debug.Log("price==" + price);
 
 				//max level
-				if(curRangeLevel > xmlData.Data.maxLevel)
+				if(curRangeLevel >= xmlData.Data.maxLevel)
 				{
 					return;
 				}
@@ -655,7 +655,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 				Debug.Log("price==" + price);
 
 				//max level
-				if(curRangeLevel > xmlData.Data.maxLevel)
+				if(curRangeLevel >= xmlData.Data.maxLevel)
 				{
 					return;
 				}
@@ -840,7 +840,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 			Debug.Log("price==" + price);			
 
 			//max level
-			if(curMeleeLevel > xmlData.Data.maxLevel)
+			if(curMeleeLevel >= xmlData.Data.maxLevel)
 			{
 				return;
 			}
@@ -866,7 +866,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 			Debug.Log("price==" + price);
 			
 			//max level
-			if(curMeleeLevel > xmlData.Data.maxLevel ||
+			if(curMeleeLevel >= xmlData.Data.maxLevel ||
 			   GameData.GetInstance().GetMoney() < price)
 			{
 				if(!shownWarnningDialog)

@@ -44,7 +44,6 @@ namespace SimpleJSON
 		}
 
 		public static implicit operator string(JSONNode node) { return node?.Value; }
-		public override string ToString() { return Value ?? ""; }
 	}
 
 	public static class JSON

@@ -7,9 +7,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute { }
-
 	public class Object
 	{
 		public virtual string name { get; set; }
@@ -22,17 +19,15 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return o != null; }
 		public override bool Equals(object o) { return o is Object other && this == other; }
 		public override int GetHashCode() { return base.GetHashCode(); }
 
 		public static Object Instantiate(Object original)
 		{
-			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
+			GameObject source = (GameObject)original;
 			GameObject copy = Scene.Clone(source, null);
 			copy.name = source.name + "(Clone)";
 			Scene.AwakeAll(copy);
-			if (original is Component c) return copy.GetComponent(c.GetType());
 			return copy;
 		}
 
@@ -138,7 +133,6 @@ namespace UnityEngine
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public AudioSource audio { get { return gameObject.audio; } }
-		public ParticleSystem particleSystem { get { return gameObject.particleSystem; } }
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
 	}
 
@@ -275,8 +269,7 @@ namespace UnityEngine
 				messages[(type, message)] = method;
 			}
 			if (method == null) return false;
-			object result = method.Invoke(target, args);
-			if (result is IEnumerator routine && target is MonoBehaviour mb) mb.StartCoroutine(routine);
+			method.Invoke(target, args);
 			return true;
 		}
 
@@ -343,7 +336,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(Any | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.DeclaringType == typeof(MonoBehaviour)) continue;
-					if (!engine && t.Assembly != typeof(Object).Assembly && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+					if (!engine && t.Assembly != typeof(Object).Assembly && !f.IsPublic) continue;
 					object value = f.GetValue(from);
 					if (value is Object o && map.TryGetValue(o, out Object mapped)) value = mapped;
 					else if (value is IList list && f.FieldType.IsGenericType) value = Activator.CreateInstance(f.FieldType, list);
@@ -365,13 +358,11 @@ namespace UnityEngine
 			object current = co.routine.Current;
 			co.waitFor = current;
 			if (current is WaitForSeconds wait) co.waitUntil = Time.now + wait.seconds - 1e-6;
-			else if (current is IEnumerator nested) co.waitFor = co.owner.StartCoroutine(nested);
 		}
 
 		internal static bool Ready(Coroutine co)
 		{
 			if (co.waitFor is WaitForSeconds) return Time.now >= co.waitUntil;
-			if (co.waitFor is Coroutine inner) return inner.done;
 			return true;
 		}
 

@@ -44,9 +44,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class YieldInstruction { }
-
-	public class WaitForSeconds : YieldInstruction
+	public class WaitForSeconds
 	{
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -59,7 +57,6 @@ namespace UnityEngine
 		readonly Task task;
 		public string text { get; private set; }
 		public string error { get; private set; }
-		public bool isDone { get { return task.IsCompleted; } }
 
 		public WWW(string url) { task = Fetch(url); }
 
@@ -121,16 +118,14 @@ namespace UnityEngine
 				if (!prefabs.TryGetValue(file, out GameObject prefab)) prefabs[file] = prefab = Prefab.Parse(File.ReadAllText(file));
 				asset = prefab;
 			}
-			else if (ext == ".xml" || ext == ".txt" || ext == ".json") asset = new TextAsset { text = File.ReadAllText(file) };
+			else if (ext == ".xml") asset = new TextAsset { text = File.ReadAllText(file) };
 			else if (type == typeof(Sprite)) asset = new Sprite();
-			else if (type == typeof(AudioClip) || (type == null && (ext == ".wav" || ext == ".mp3" || ext == ".ogg"))) asset = new AudioClip();
+			else if (type == typeof(AudioClip)) asset = new AudioClip();
 			else asset = new Texture();
 			if (type != null && !type.IsInstanceOfType(asset)) return null;
 			asset.name = name;
 			return asset;
 		}
-
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
 
 		public static Object[] LoadAll(string path, Type type)
 		{
@@ -141,7 +136,7 @@ namespace UnityEngine
 			List<Object> assets = new List<Object>();
 			foreach (string file in files)
 			{
-				Object asset = Asset(file, type == typeof(Object) ? null : type);
+				Object asset = Asset(file, type);
 				if (asset != null) assets.Add(asset);
 			}
 			return assets.ToArray();

@@ -19,6 +19,6 @@ namespace UnityScript.Lang
 		readonly List<object> items = new List<object>();
 		public void Add(object value) { items.Add(value); }
 		public int length { get { return items.Count; } }
-		public object this[int index] { get { return items[index]; } set { items[index] = value; } }
+		public object this[int index] { get { return items[index]; } }
 	}
 }

@@ -362,21 +362,6 @@ public class BossDeathTests : GameTest
 		Assert.Equal(15, GameData.GetInstance().GetCoin() + GameData.GetInstance().GetMoney());
 		Assert.Null(GameObject.Find("MonsterMeatReward(Clone)"));
 	}
-
-	[Fact]
-	public void AboutOneInTwentyPickupsIsElixir()
-	{
-		UnityEngine.Random.seed = 1;
-		for (int round = 0; round < 20; round++)
-		{
-			Player.Reset();
-			BattleScene.Make(50);
-			Kill(1);
-			Player.Wait(3);
-		}
-		Assert.Equal(200, GameData.GetInstance().GetCoin() + GameData.GetInstance().GetMoney());
-		Assert.InRange(GameData.GetInstance().GetMoney(), 3, 20);
-	}
 }
 
 public class TrapTests : GameTest

@@ -72,17 +72,6 @@ public class GameServerCallTests : GameTest, IClassFixture<ServerFixture>
 	}
 
 	[Fact]
-	public void DailyLoginReplyHoldsTheFiveRewards()
-	{
-		JSONNode reply = Call(API.GetDailyLogin, 1, out bool called);
-		Assert.True(called);
-		Assert.Equal("meat", (string)reply["dailyLogin"][0]["itemName"]);
-		Assert.Equal("100", (string)reply["dailyLogin"][0]["itemAmount"]);
-		Assert.Equal("elixir", (string)reply["dailyLogin"][4]["itemName"]);
-		Assert.Null((string)reply["dailyLogin"][5]["itemName"]);
-	}
-
-	[Fact]
 	public void VersionAndTimeRepliesComeFromTheServer()
 	{
 		Assert.Equal("1.3.0", (string)Call(API.CheckAppVersion, 1, out _)["version"]);

@@ -13,7 +13,6 @@ public abstract class GameTest
 		Player.Reset();
 		PlayerPrefs.DeleteAll();
 		GameData.GetInstance().isShowingDailyLoginPopup = false;
-		TutorialHandler.GetInstance().isTutorial = false;
 		// A new run makes the pet skill afresh from the saved selected pet.
 		typeof(PetSkillData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}

@@ -224,7 +224,6 @@ public class EggTabTests : UpgradeScreenTest
 	[Fact]
 	public void TheEggTutorialOpensTheTabAndDrawsTheFirstEggFree()
 	{
-		TutorialHandler.GetInstance().isTutorial = true;
 		TutorialHandler.GetInstance().TutorialNextStep(101);
 		Open(0, 0);
 		Press("PetTab");

@@ -134,19 +134,21 @@ public class UnitUpgradeTests : UpgradeScreenTest
 	}
 
 	[Fact]
-	public void AUnitAtTheTopLevelShowsMaxed()
+	public void AUnitAtTheTopLevelShowsMaxedAndUpgradesNoMore()
 	{
 		PlayerPrefs.SetInt("Range1Level", 50);
 		PlayerPrefs.SetInt("Range1Power", 80);
-		Open(0, 0);
+		Open(5000, 0);
 		Assert.Equal("Maxed", Text("UpgradeItem0/ItemPrice"));
 		Assert.Equal("Dmg:82", Text("UpgradeItem0/ItemPowerText"));
+		TapAndWait("UpgradeItem0/LevelBG");
+		Assert.Equal(50, Data.GetRangeUnitLevel(1));
+		Assert.Equal(5000, Data.GetCoin());
 	}
 
 	[Fact]
 	public void InTheTutorialOnlyRowTwoUpgradesFreeAndCancelMovesOn()
 	{
-		TutorialHandler.GetInstance().isTutorial = true;
 		TutorialHandler.GetInstance().TutorialNextStep(7);
 		Open(0, 0);
 		Assert.Equal("0", Text("UpgradeItem2/ItemPrice"));
