@@ -42,23 +42,17 @@ public static partial class BattleScene
 		return Boss;
 	}
 
-	/// <summary>A boss of that age at (3, 0), its fields given before its components wake, as a
-	/// scene loads them.</summary>
+	/// <summary>A monster of that age from the boss prefab at BossTypeSpawnPoint, its age given
+	/// before its components wake, as a scene loads them.</summary>
 	public static GameObject MakeBoss(int bossAge)
 	{
-		GameObject root = Make("BossRoot", 3, 0);
-		root.SetActive(false);
-		Boss = Make("Boss", 3, 0, root.transform);
-		Boss.tag = "Boss";
-		Boss.AddComponent<SpriteRenderer>();
-		Boss.AddComponent<BoxCollider2D>().size = new Vector2(2, 2);
-		Boss.AddComponent<AudioSource>();
-		Boss.AddComponent<MonsterCardAnimation>();
-		Boss.AddComponent<BossController>().age = bossAge;
-		Make("AttackPoint", 2, 0, Boss.transform);
-		GameObject hitBox = Make("BossCollider", 3, 0, Boss.transform);
-		hitBox.tag = "BossCollider";
-		hitBox.AddComponent<BoxCollider2D>().size = new Vector2(1, 8);
+		GameObject prefab = (GameObject)Resources.Load("Prefab/BossRoot");
+		prefab.SetActive(false);
+		GameObject root = (GameObject)Object.Instantiate(prefab);
+		prefab.SetActive(true);
+		root.transform.position = GameObject.Find("BossTypeSpawnPoint").transform.position;
+		foreach (Transform child in root.transform) Boss = child.gameObject;
+		Boss.GetComponent<BossController>().age = bossAge;
 		root.SetActive(true);
 		return Boss;
 	}

@@ -2,7 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// The boss of the current theme (tagged Boss). Its hit points come from the theme's Boss XML;
-/// when they run out it stops fighting and its MonsterCardAnimation plays the death sequence.
+/// when they run out it stops fighting, the army cheers and its MonsterCardAnimation plays the death
+/// sequence, after which the wave moves on and the next monster comes. A boss still fighting when
+/// the escape time runs out walks off to the left, and the next monster of the same wave comes.
 /// </summary>
 public class BossController : MonoBehaviour {
 
@@ -35,6 +37,17 @@ public class BossController : MonoBehaviour {
 		// Each boss has its own escape time.
 		MonsterEscapeBar.GetInstance().escapeTimer = 0;
 		canAttack = true;
+		SetArmyWin(false);
+	}
+
+	void Update () {
+		if(canAttack && MonsterEscapeBar.GetInstance().CheckEscape()){
+			transform.position = new Vector2(transform.position.x - 2 * Time.deltaTime, transform.position.y);
+			if(transform.position.x < -6){
+				Destroy(transform.parent.gameObject);
+				NextMonster();
+			}
+		}
 	}
 
 	public void reduceHP(int damage){
@@ -49,7 +62,40 @@ public class BossController : MonoBehaviour {
 			if(cardAnimation.isBigestMonster && GameData.GetInstance().GetLackeyWave() >= 5){
 				GameData.GetInstance().SaveBossAge(theme, age);
 			}
-			cardAnimation.PlayDeathAnimation(null);
+			SetArmyWin(true);
+			cardAnimation.PlayDeathAnimation(NextWave);
+		}
+	}
+
+	// Below lackey wave 5 the next lackey wave comes; after the boss wave (5) the next wave starts
+	// from lackey wave 1.
+	void NextWave(){
+		int lackeyWave = GameData.GetInstance().GetLackeyWave();
+		if(lackeyWave < 5){
+			GameData.GetInstance().SaveLackeyWave(lackeyWave + 1);
+		}else{
+			GameData.GetInstance().SaveLackeyWave(1);
+			GameData.GetInstance().SaveWave(GameData.GetInstance().GetWave() + 1);
+		}
+		NextMonster();
+	}
+
+	void NextMonster(){
+		GameObject monster = (GameObject)Instantiate(Resources.Load("Prefab/BossRoot"));
+		monster.transform.position = GameObject.Find("BossTypeSpawnPoint").transform.position;
+	}
+
+	// The army units on the field cheer while a monster dies and stop when the next one starts.
+	void SetArmyWin(bool win){
+		string[] armyTags = {"RangeArmy", "MeleeArmy", "FlyArmy"};
+		foreach(string armyTag in armyTags){
+			foreach(GameObject army in GameObject.FindGameObjectsWithTag(armyTag)){
+				if(win){
+					army.GetComponent<ArmyController>().StartWinAnimation();
+				}else{
+					army.GetComponent<ArmyController>().FinishWinAnimation();
+				}
+			}
 		}
 	}
 

@@ -87,9 +87,17 @@ public class GameData {
 		return PlayerPrefs.GetInt("Wave", 1);
 	}
 
+	public void SaveWave(int wave){
+		PlayerPrefs.SetInt("Wave", wave);
+	}
+
 	// the wave of lackeys within the current boss wave
 	public int GetLackeyWave(){
 		return PlayerPrefs.GetInt("LackeyWave", 1);
+	}
+
+	public void SaveLackeyWave(int lackeyWave){
+		PlayerPrefs.SetInt("LackeyWave", lackeyWave);
 	}
 
 	// the flying unit's damage

@@ -61,7 +61,7 @@ namespace UnityEngine
 		{
 			bool wasActive = activeInHierarchy;
 			active = value;
-			if (!wasActive && activeInHierarchy) Scene.AwakeAll(this);
+			if (!asset && !wasActive && activeInHierarchy) Scene.AwakeAll(this);
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }

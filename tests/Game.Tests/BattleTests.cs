@@ -77,16 +77,6 @@ public class ArmyUnitTests : GameTest
 		Assert.InRange(high, -0.8f, -0.75f);
 		Assert.InRange(low, -1.03f, -0.97f);
 	}
-
-	[Fact]
-	public void WhileTheBossEscapesAUnitIsHeldOneUnitBehindIt()
-	{
-		BattleScene.Make(50);
-		MonsterEscapeBar.GetInstance().escapeTime = 0;
-		GameObject unit = BattleScene.Unit("MeleeArmy", "XML/Army/Melee/Melee1.xml", 2.5f);
-		Player.Wait(0.1f);
-		Assert.Equal(2f, unit.transform.position.x, 3);
-	}
 }
 
 public class BattleSceneTests : GameTest
@@ -126,15 +116,19 @@ public class BattleSceneTests : GameTest
 	}
 
 	[Fact]
-	public void EachNewBossHasItsOwnEscapeTime()
+	public void ABossStillFightingAtTheEscapeTimeWalksOffPushingUnitsAndANewOneOfTheSameWaveComes()
 	{
-		GameObject first = BattleScene.Make(50);
-		Player.Wait(30);
-		Assert.True(MonsterEscapeBar.GetInstance().CheckEscape());
-		UnityEngine.Object.Destroy(first.transform.parent.gameObject);
-		BattleScene.MakeBoss(50);
-		Player.Frame();
-		Assert.False(MonsterEscapeBar.GetInstance().CheckEscape());
+		PlayerPrefs.SetInt("LackeyWave", 3);
+		GameObject boss = BattleScene.Make(50);
+		GameObject unit = BattleScene.Unit("MeleeArmy", "XML/Army/Melee/Melee1.xml", 2.5f);
+		Player.Wait(30.5f);
+		Assert.Equal(2f, boss.transform.position.x, 1);
+		Assert.InRange(boss.transform.position.x - unit.transform.position.x, 0.9f, 1f);
+		WaitUntil(() => boss == null, 5);
+		Assert.True(unit == null);
+		Player.Wait(10);
+		Assert.Equal(3f, GameObject.FindGameObjectWithTag("Boss").transform.position.x);
+		Assert.Equal(3, GameData.GetInstance().GetLackeyWave());
 	}
 }
 
@@ -332,6 +326,43 @@ public class BossDeathTests : GameTest
 		Assert.Equal(300, GameData.GetInstance().GetCoin());
 		Assert.Equal(1, calls);
 		Assert.Equal(90, GameData.GetInstance().GetBossAge(1));
+	}
+
+	[Fact]
+	public void AKillBelowTheBossWaveBringsTheNextLackeyWaveAndTheUnitsCheerUntilItStarts()
+	{
+		PlayerPrefs.SetInt("LackeyWave", 2);
+		BattleScene.Make(50);
+		Animator unit = BattleScene.Unit("MeleeArmy", "XML/Army/Melee/Melee1.xml", -3).GetComponent<Animator>();
+		Player.Frame();
+		BattleScene.Boss.GetComponent<BossController>().reduceHP(100);
+		Assert.True(unit.GetBool("Win"));
+		WaitUntil(() => BattleScene.Boss == null, 6);
+		Assert.True(unit.GetBool("Win"));
+		Player.Frame();
+		Assert.False(unit.GetBool("Win"));
+		GameObject next = GameObject.FindGameObjectWithTag("Boss");
+		Assert.Equal(3f, next.transform.position.x);
+		Assert.Equal(100, next.GetComponent<BossController>().hp);
+		Assert.Equal(3, GameData.GetInstance().GetLackeyWave());
+		Assert.Equal(1, GameData.GetInstance().GetWave());
+	}
+
+	[Fact]
+	public void AKillInTheBossWaveStartsTheNextWaveWithTheNextThemesMonster()
+	{
+		PlayerPrefs.SetInt("LackeyWave", 5);
+		PlayerPrefs.SetInt("Wave", 3);
+		BattleScene.Make(50).GetComponent<BossController>().reduceHP(100);
+		WaitUntil(() => GameObject.Find("Card(Clone)") != null, 5);
+		Player.Wait(2);
+		Player.Tap("Card(Clone)");
+		WaitUntil(() => BattleScene.Boss == null, 3);
+		Player.Frame();
+		Assert.Equal(200, GameObject.FindGameObjectWithTag("Boss").GetComponent<BossController>().hp);
+		Assert.Equal(2, ScrollBackGround.GetInstance().GetCurrentTheme());
+		Assert.Equal(1, GameData.GetInstance().GetLackeyWave());
+		Assert.Equal(4, GameData.GetInstance().GetWave());
 	}
 
 	[Fact]
