@@ -144,7 +144,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>Reads a prefab: one object a line, two spaces of indent a level: name, optional local
-	/// position "x y", optional tag=Tag and size=w,h, then component type names. # starts a comment.</summary>
+	/// position "x y", optional tag=Tag, size=w,h and color=r,g,b,a (of the SpriteRenderers named after it),
+	/// then component type names. # starts a comment.</summary>
 	internal static class Prefab
 	{
 		internal static GameObject Parse(string text)
@@ -170,22 +171,37 @@ namespace UnityEngine
 					i = 3;
 				}
 				Vector2? size = null;
+				Color? color = null;
 				for (; i < words.Length; i++)
 				{
 					if (words[i].StartsWith("tag=")) go.tag = words[i].Substring(4);
 					else if (words[i].StartsWith("size="))
 					{
-						string[] wh = words[i].Substring(5).Split(',');
-						size = new Vector2(float.Parse(wh[0], CultureInfo.InvariantCulture), float.Parse(wh[1], CultureInfo.InvariantCulture));
+						float[] wh = Floats(words[i].Substring(5));
+						size = new Vector2(wh[0], wh[1]);
+					}
+					else if (words[i].StartsWith("color="))
+					{
+						float[] rgba = Floats(words[i].Substring(6));
+						color = new Color(rgba[0], rgba[1], rgba[2], rgba[3]);
 					}
 					else
 					{
 						Component c = go.AddComponent(TypeNamed(words[i]));
 						if (c is Collider2D col && size.HasValue) col.size = size.Value;
+						if (c is SpriteRenderer sprite && color.HasValue) sprite.color = color.Value;
 					}
 				}
 			}
 			return root;
+		}
+
+		static float[] Floats(string list)
+		{
+			string[] parts = list.Split(',');
+			float[] values = new float[parts.Length];
+			for (int i = 0; i < parts.Length; i++) values[i] = float.Parse(parts[i], CultureInfo.InvariantCulture);
+			return values;
 		}
 
 		static Type TypeNamed(string name)

@@ -233,8 +233,7 @@ public class BossAttackEffectTests : GameTest
 	public void EffectsMoveGrowAndPlayTheirFramesThenGo()
 	{
 		BattleScene.Make(40);
-		AttackEffectType effects = BattleScene.Boss.AddComponent<AttackEffectType>();
-		Player.Frame();
+		AttackEffectType effects = BattleScene.Boss.GetComponent<AttackEffectType>();
 		effects.BossAttackType("scale", "Boulder");
 		GameObject boulder = GameObject.Find("BossAttackEffect");
 		Assert.Equal(2f, boulder.transform.position.x);
@@ -400,26 +399,10 @@ public class TrapTests : GameTest
 	static TrapAnimation Trap(bool biggest)
 	{
 		BattleScene.Make(50);
-		GameObject trap = new GameObject("Trap");
-		trap.tag = "Trap";
-		trap.AddComponent<SpriteRenderer>();
-		trap.AddComponent<AudioSource>();
-		foreach (string part in new[] { "LockLeft", "LockRight", "TrapDim" })
-		{
-			GameObject go = new GameObject(part);
-			go.transform.parent = trap.transform;
-			go.AddComponent<SpriteRenderer>();
-			go.AddComponent<AudioSource>();
-		}
-		GameObject.Find("LockLeft").transform.position = new Vector3(-3, 0, 0);
-		GameObject.Find("LockRight").transform.position = new Vector3(3, 0, 0);
-		GameObject.Find("TrapDim").GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
-		GameObject particle = new GameObject("LockParticle");
-		particle.transform.parent = trap.transform;
-		particle.AddComponent<ParticleSystem>();
+		UnityEngine.Object.Instantiate(Resources.Load("Prefab/UIAnimation/Trap"));
 		TrapAnimation animation = new GameObject("TrapAnimation").AddComponent<TrapAnimation>();
 		animation.isBigestMonster = biggest;
-		animation.bossAge = 77;
+		animation.bossAge = 64;
 		return animation;
 	}
 
@@ -428,17 +411,17 @@ public class TrapTests : GameTest
 	{
 		TrapAnimation animation = Trap(true);
 		Player.Frame();
-		Assert.InRange(GameObject.Find("Trap").transform.localScale.y, 0f, 0.01f);
+		Assert.InRange(GameObject.Find("Trap(Clone)").transform.localScale.y, 0f, 0.01f);
 		Assert.Equal(0.5f, BGMusic.getInstance().audio.volume);
 		WaitUntil(() => GameObject.Find("LockLeft").transform.position.x >= 0, 3);
-		Assert.Equal(1f, GameObject.Find("Trap").transform.localScale.y);
+		Assert.Equal(1f, GameObject.Find("Trap(Clone)").transform.localScale.y);
 		Assert.Equal(0f, GameObject.Find("LockRight").transform.position.x);
 		Player.Wait(0.1f);
 		Assert.True(GameObject.Find("LockParticle").GetComponent<ParticleSystem>().isPlaying);
 		WaitUntil(() => GameObject.Find("Card(Clone)") != null, 2);
-		Assert.False(GameObject.Find("Trap").renderer.enabled);
+		Assert.False(GameObject.Find("Trap(Clone)").renderer.enabled);
 		Assert.Equal(1f, GameObject.Find("TrapDim").GetComponent<SpriteRenderer>().color.a, 1);
-		Assert.Equal("AGE 77M", Text("Card(Clone)/MonsterAge"));
+		Assert.Equal("AGE 64M", Text("Card(Clone)/MonsterAge"));
 		Player.Wait(1.5f);
 		Assert.Equal(1f, GameObject.Find("Card(Clone)").transform.localScale.x);
 		Assert.Equal(1, ScrollBackGround.GetInstance().GetCurrentTheme());
