@@ -67,11 +67,14 @@ public class PlayVideoImage : UnityEngine.MonoBehaviour
         }
         // Finishing needs both the frames to be used up and the sound to be stopped. An empty
         // folder meets the first condition at once, so playback ends as soon as the audio is
-        // silent.
+        // silent. With loop set, the film starts over instead of loading the game.
         if (counter >= pictures.length && !((UnityEngine.Component)(this)).audio.isPlaying)
         {
-            isFinish = true;
-            LoadScene();
+            isFinish = !loop;
+            if (isFinish)
+            {
+                LoadScene();
+            }
             UnityEngine.Debug.Log("fertig");
             if (loop)
             {
