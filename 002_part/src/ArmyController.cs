@@ -354,10 +354,16 @@ public class ArmyController : MonoBehaviour {
 					if(maxPosY > offsetPosY && adjustJumpSpeed > 1){
 						adjustJumpSpeed -= Time.deltaTime*(maxPosY/offsetPosY)*3;
 						
-						if(adjustJumpSpeed > 4.0f){
-							adjustJumpSpeed = 4.0f;
+						if(adjustJumpSpeed < 1.0f){
+							adjustJumpSpeed = 1.0f;
 						}
 					} 	
+				
+					float tempSpeed = defaultJumpSpeed/adjustJumpSpeed;
+					if(tempSpeed > 0.15f){
+						tempSpeed = 0.04f;
+					}
+					transform.position = new Vector2(transform.position.x,transform.position.y-tempSpeed);
 				
 					// Snaps to the ground; a dead unit stops jumping here so the death timer can
 					// run.
@@ -370,12 +376,6 @@ public class ArmyController : MonoBehaviour {
 							objMoveUp = true;
 						}					
 					}
-				
-					float tempSpeed = defaultJumpSpeed/adjustJumpSpeed;
-					if(tempSpeed > 0.15f){
-						tempSpeed = 0.04f;
-					}
-					transform.position = new Vector2(transform.position.x,transform.position.y-tempSpeed);
 				}else{
 					float flySpeed = (defaultJumpSpeed/2.0f)/adjustJumpSpeed;
 					if(flySpeed > 0.15f){

@@ -48,10 +48,9 @@ public class AttackEffectType : MonoBehaviour {
 			attackEffectName = string.Empty;
 		}else
 		{
-			objPrefab.GetComponent<SpriteRenderer>().sprite = curAnimation[curImageIndex];
+			attackEffectPrefab[attackTypeIndex].GetComponent<SpriteRenderer>().sprite = curAnimation[curImageIndex];
 		}
-		// The index also moves past the end, so curAnimation must be cleared before it can play
-		// again.
+		// The index also moves past the end; BossAttackType starts the next animation afresh.
 		curImageIndex++;
 	}
 	
@@ -73,6 +72,8 @@ public class AttackEffectType : MonoBehaviour {
 		}else if(attackTypeName.Equals("firePointAnimation")){
 			
 			Sprite[] imgAnimation = Resources.LoadAll<Sprite>("Images/AttackEffect/"+imageName);
+			curAnimation.Clear();
+			curImageIndex = 0;
 			for(int i=0;i<imgAnimation.Length;i++){
 				curAnimation.Add(imgAnimation[i]);
 			}

@@ -85,7 +85,7 @@ public class FlyArmyBullet : MonoBehaviour
         float elapse_time = 0;
         while (elapse_time < flightDuration)
         {
-			Projectile.Translate(Vx * Time.deltaTime*2, (Vy - (gravity * elapse_time))*Time.deltaTime, 0);
+			Projectile.Translate(Vx * Time.deltaTime*2, (Vy - (gravity * elapse_time))*Time.deltaTime, 0, Space.World);
 			
             float rotationZ = Projectile.eulerAngles.z+Time.deltaTime*-100;
 	    	// eulerAngles.z is never negative, so this clamp does not limit the spin.

@@ -41,7 +41,7 @@ public class PetArmyBullet : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		this.bulletParticle = GameObject.Find(this.gameObject.name+"/PetBulletParticle");
+		this.bulletParticle = this.transform.Find("PetBulletParticle").gameObject;
 		
 		// Negative sorting order draws the bullet behind sprites at default order.
 		gameObject.GetComponent<SpriteRenderer>().sortingOrder = -141;
@@ -65,7 +65,7 @@ public class PetArmyBullet : MonoBehaviour
 		// The target point is captured once at launch, so a moving boss is not tracked.
 		Vector3 dest = Target.transform.position;
 		
-		float oldPosY = 0.0f;
+		float oldPosY = Mathf.NegativeInfinity;
 		float newPosY = 0.0f;
 		
 		//Rotate Bullet

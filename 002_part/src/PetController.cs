@@ -10,7 +10,6 @@ public class PetController : MonoBehaviour {
 	public float petAttackSpeed;
 	private int petID;
 	private float attackTimer;
-	private int bulletCount;
 
 	void Start(){
 		UpdatePetData();
@@ -39,9 +38,6 @@ public class PetController : MonoBehaviour {
 		}
 		attackTimer = 0;
 		GameObject bullet = (GameObject)Instantiate(Resources.Load("Prefab/Army/PetBullet"));
-		// Each shot has a name of its own, because PetArmyBullet finds its particle by name.
-		bulletCount++;
-		bullet.name = "PetBullet" + bulletCount;
 		bullet.transform.position = transform.position;
 		bullet.GetComponent<PetArmyBullet>().bulletDamage = petPower;
 		bullet.GetComponent<PetArmyBullet>().SetPetID(petID);

@@ -438,11 +438,11 @@ public class UpgradeArmyPopup : MonoBehaviour
 				// of a damage step.
 				if(unitLevel %5 == 0)
 				{
-					GameObject.Find(upgradeItem.name + "/ItemUpgradeTypeText").GetComponent<TextMesh>().text = "" + (GameData.GetInstance().GetRangeAttackSpeedLevel(armyXmlData [i].Data.armyID, unitLevel, armyXmlData [i].Data.baseSpeed) - 0.1f).ToString("F1") + "/s";
+					GameObject.Find(upgradeItem.name + "/ItemUpgradeTypeText").GetComponent<TextMesh>().text = "" + ((i %2 == 0 ? GameData.GetInstance().GetRangeAttackSpeedLevel(armyXmlData [i].Data.armyID, unitLevel, armyXmlData [i].Data.baseSpeed) : GameData.GetInstance().GetMeleeAttackSpeedLevel(armyXmlData [i].Data.armyID, unitLevel, armyXmlData [i].Data.baseSpeed)) - 0.1f).ToString("F1") + "/s";
 				}
 				else
 				{
-					GameObject.Find(upgradeItem.name + "/ItemUpgradeTypeText").GetComponent<TextMesh>().text = "Dmg:" + (GameData.GetInstance().GetRangePowerLevel(armyXmlData [i].Data.armyID, unitLevel, armyXmlData [i].Data.basePower) + armyXmlData [i].Data.basePower);
+					GameObject.Find(upgradeItem.name + "/ItemUpgradeTypeText").GetComponent<TextMesh>().text = "Dmg:" + ((i %2 == 0 ? GameData.GetInstance().GetRangePowerLevel(armyXmlData [i].Data.armyID, unitLevel, armyXmlData [i].Data.basePower) : GameData.GetInstance().GetMeleePowerLevel(armyXmlData [i].Data.armyID, unitLevel, armyXmlData [i].Data.basePower)) + armyXmlData [i].Data.basePower);
 				}
 
 				// Elixir (priceType 1) always costs basePrice at any level. Meat uses the
@@ -866,8 +866,12 @@ public class UpgradeArmyPopup : MonoBehaviour
 			Debug.Log("price==" + price);
 			
 			//max level
-			if(curMeleeLevel >= xmlData.Data.maxLevel ||
-			   GameData.GetInstance().GetMoney() < price)
+			if(curMeleeLevel >= xmlData.Data.maxLevel)
+			{
+				return;
+			}
+			
+			if(GameData.GetInstance().GetMoney() < price)
 			{
 				if(!shownWarnningDialog)
 				{

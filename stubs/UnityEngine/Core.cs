@@ -164,6 +164,8 @@ namespace UnityEngine
 		}
 	}
 
+	public enum Space { World, Self }
+
 	public class Transform : Component, IEnumerable
 	{
 		Vector3 local;
@@ -217,8 +219,15 @@ namespace UnityEngine
 			return d < 0 ? d + 360f : d;
 		}
 
-		/// <summary>Moves along the object's own axes.</summary>
-		public void Translate(float x, float y, float z) { position = position + rot * new Vector3(x, y, z); }
+		/// <summary>Moves along the object's own axes, or the world's.</summary>
+		public void Translate(float x, float y, float z, Space relativeTo = Space.Self)
+		{
+			Vector3 move = new Vector3(x, y, z);
+			position = position + (relativeTo == Space.World ? move : rot * move);
+		}
+
+		/// <summary>The direct child of that name, or null.</summary>
+		public Transform Find(string name) { return children.Find(child => child.gameObject.name == name); }
 
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 	}

@@ -105,14 +105,14 @@ public class BattleSceneTests : GameTest
 		PetData.GetInstance().SelectedPetData(1);
 		BattleScene.Make(50);
 		Player.Wait(1.9f);
-		Assert.Null(GameObject.Find("PetBullet1"));
+		Assert.Null(GameObject.Find("PetBullet(Clone)"));
 		Player.Wait(0.1f);
-		Assert.Equal(24, GameObject.Find("PetBullet1").GetComponent<PetArmyBullet>().bulletDamage);
+		Assert.Equal(24, GameObject.Find("PetBullet(Clone)").GetComponent<PetArmyBullet>().bulletDamage);
 		Player.Wait(1.5f);
 		Assert.Equal(100 - 24, BattleScene.BossHP);
 		MonsterEscapeBar.GetInstance().escapeTime = 0;
 		Player.Wait(3);
-		Assert.Null(GameObject.Find("PetBullet2"));
+		Assert.Null(GameObject.Find("PetBullet(Clone)"));
 	}
 
 	[Fact]
@@ -175,6 +175,13 @@ public class BulletTests : GameTest
 		Player.Wait(0.8f);
 		Assert.True(miss == null);
 		Assert.Equal(8, GameData.GetInstance().GetCoin());
+
+		// A spinning bone of the arc type still falls along its arc onto the boss.
+		GameObject arc = Fire("Prefab/Army/FlyBullet1", -1, 1, 3);
+		arc.GetComponent<FlyArmyBullet>().bulletType = 1;
+		Player.Wait(1);
+		Assert.True(arc == null);
+		Assert.Equal(11, GameData.GetInstance().GetCoin());
 	}
 
 	static GameObject PetShot(float x)
@@ -196,13 +203,15 @@ public class BulletTests : GameTest
 	{
 		BattleScene.Make(50);
 		GameObject shot = PetShot(-3);
-		ParticleSystem trail = GameObject.Find("PetBullet/PetBulletParticle").GetComponent<ParticleSystem>();
+		GameObject second = PetShot(-3);
+		ParticleSystem trail = shot.transform.Find("PetBulletParticle").GetComponent<ParticleSystem>();
+		ParticleSystem secondTrail = second.transform.Find("PetBulletParticle").GetComponent<ParticleSystem>();
 		Player.Wait(1.5f);
-		Assert.Equal(6, GameData.GetInstance().GetCoin());
-		Assert.Equal(94, BattleScene.BossHP);
-		Assert.True(trail.emitted > 1);
+		Assert.Equal(12, GameData.GetInstance().GetCoin());
+		Assert.Equal(88, BattleScene.BossHP);
+		Assert.True(trail.emitted > 1 && secondTrail.emitted > 1);
 		Player.Wait(1);
-		Assert.True(shot == null);
+		Assert.True(shot == null && second == null);
 
 		BattleScene.Boss.GetComponent<BoxCollider2D>().enabled = false;
 		GameObject miss = PetShot(-3);
@@ -210,7 +219,7 @@ public class BulletTests : GameTest
 		Assert.Equal(1f, miss.transform.localScale.x);
 		Player.Wait(0.3f);
 		Assert.True(miss == null);
-		Assert.Equal(6, GameData.GetInstance().GetCoin());
+		Assert.Equal(12, GameData.GetInstance().GetCoin());
 	}
 
 	[Fact]
@@ -252,16 +261,17 @@ public class BossAttackEffectTests : GameTest
 		effects.BossAttackType("firePointAnimation", "Flame");
 		GameObject flame = GameObject.Find("BossAttackEffect");
 		Assert.Equal(1.2f, flame.transform.localScale.x, 3);
+		effects.BossAttackType("straight", "Shockwave");
 		Player.Wait(0.04f);
-		Assert.Equal("Flame_1", SpriteName("BossAttackEffect"));
+		Assert.Equal("Flame_1", flame.GetComponent<SpriteRenderer>().sprite.name);
 		Player.Wait(0.1f);
-		Assert.Equal("Flame_3", SpriteName("BossAttackEffect"));
+		Assert.Equal("Flame_3", flame.GetComponent<SpriteRenderer>().sprite.name);
 		Player.Wait(0.2f);
 		Assert.True(flame == null);
 
 		effects.BossAttackType("", "Boulder");
 		effects.BossAttackType("scale", "");
-		Player.Frame();
+		Player.Wait(1.5f);
 		Assert.Null(GameObject.Find("BossAttackEffect"));
 	}
 }
