@@ -1,16 +1,6 @@
-// Stand-in for the UnityScript runtime pieces that PlayVideoImage imports: Boo.Lang.Runtime's
-// RuntimeServices and UnityScript.Lang.Array. Only the members it calls.
-using System;
+// Stand-in for the UnityScript runtime piece that PlayVideoImage uses: UnityScript.Lang.Array.
+// Only the members it calls.
 using System.Collections.Generic;
-
-namespace Boo.Lang.Runtime
-{
-	public static class RuntimeServices
-	{
-		public static object op_Addition(string left, object right) { return left + right; }
-		public static object Coerce(object value, Type toType) { return Convert.ChangeType(value, toType); }
-	}
-}
 
 namespace UnityScript.Lang
 {
