@@ -43,7 +43,7 @@ public class DailyLoginPopup : MonoBehaviour {
 			// data must hold at least five dailyLogin entries, each with itemName and itemAmount.
 			// An itemName other than "elixir" or "meat" leaves that day's image as set in the
 			// scene.
-			string itemName = (string)data["dailyLogin"][i]["itemName"];
+			string itemName = data["dailyLogin"][i]["itemName"];
 			if(itemName.Equals("elixir")){
 				// Each slot needs scene objects named dayNImage, dayNAmount, dayNStatusBG and
 				// dayNStatusText for N from 1 to 5, since GameObject.Find looks them up by name.

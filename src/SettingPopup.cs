@@ -86,7 +86,7 @@ public class SettingPopup : MonoBehaviour {
 		IADBannerHandler.GetInstance().HideBanner();
 		UIHandler.GetInstance().ClosePopup();
 		Destroy(this.gameObject);
-		historyPopup = (GameObject)Instantiate((GameObject)Resources.Load("Prefab/UIPopup/VersionHishoryPopup"));
+		historyPopup = (GameObject)Instantiate(Resources.Load("Prefab/UIPopup/VersionHishoryPopup"));
 		historyPopup.GetComponent<WarnningDialog>().SetDialogData("Ver 1.3.0\n Pet System\n Egg System\n Wave System\n Pet Skill system\n New Page UI\n Improved Animation\n improved sound effect\n Bugs Fixed",HistoryOKBtn);
 		// Touch stays off until HistoryOKBtn turns it back on.
 		TouchController.GetInstance().SetTouchEvent(false);
@@ -127,7 +127,7 @@ public class SettingPopup : MonoBehaviour {
 		if(!GameData.GetInstance().isShowingDailyLoginPopup && Input.GetMouseButtonDown (0))
 		{
 			//touch began
-			RaycastHit2D Hit =Physics2D.Raycast((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+			RaycastHit2D Hit =Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
 			if(Hit.collider != null&&Hit.collider.name.Equals("MusicBtn")) 
 			{
 				Debug.Log("MusicBtn==");

@@ -41,7 +41,7 @@ public class ShareSystemPopup : MonoBehaviour {
 			}
 			else if(!GameData.GetInstance().isShowingDailyLoginPopup && Input.GetMouseButtonUp (0))
 			{//touch ended
-				RaycastHit2D Hit =Physics2D.Raycast((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+				RaycastHit2D Hit =Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
 				if(Hit.collider != null&&Hit.collider.name.Equals("ShareCancel")) 
 				{
 					Debug.Log("ShareCancel==");

@@ -81,7 +81,7 @@ public class TrapAnimation : MonoBehaviour
 		this.lockRight.renderer.enabled = false;
 		
 		//Create card
-		this.monsterCard = (GameObject)Instantiate((GameObject)Resources.Load("Prefab/UIAnimation/Card"));  
+		this.monsterCard = (GameObject)Instantiate(Resources.Load("Prefab/UIAnimation/Card"));  
 		
 		//Sound
 		if(this.monsterCard.audio.isPlaying==false&&GameData.GetInstance().getFXSoundStatus()==false)

@@ -161,7 +161,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 	/// </summary>
 	void InitArmySummonListData()
 	{
-		GameObject upgradeItem = (GameObject)Instantiate((GameObject)Resources.Load("Prefab/UIPopup/UpgradeItem"));
+		GameObject upgradeItem = (GameObject)Instantiate(Resources.Load("Prefab/UIPopup/UpgradeItem"));
 		upgradeItem.name = "UpgradeItemRangeSummon";
 		upgradeItem.transform.parent = GameObject.Find("UpgradeItemList").transform;
 		upgradeItem.transform.position = new Vector3(GameObject.Find("UpgradeItemList").transform.position.x,
@@ -202,7 +202,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 			GameObject.Find(upgradeItem.name + "/ItemPrice").GetComponent<TextMesh>().text = "Maxed";
 		}
 
-		GameObject meleeItem = (GameObject)Instantiate((GameObject)Resources.Load("Prefab/UIPopup/UpgradeItem"));
+		GameObject meleeItem = (GameObject)Instantiate(Resources.Load("Prefab/UIPopup/UpgradeItem"));
 		meleeItem.name = "UpgradeItemMeleeSummon";
 		meleeItem.transform.parent = GameObject.Find("UpgradeItemList").transform;
 		// The second summon row sits one 1.5-unit slot below the first.
@@ -303,7 +303,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 			// Appended in row order, so armyXmlData[i] always belongs to UpgradeItem{i}.
 			armyXmlData.Add(LoadXMLData.getInstance().GetArmyXmlData());
 
-			GameObject upgradeItem = (GameObject)Instantiate((GameObject)Resources.Load("Prefab/UIPopup/UpgradeItem"));
+			GameObject upgradeItem = (GameObject)Instantiate(Resources.Load("Prefab/UIPopup/UpgradeItem"));
 			upgradeItem.name = "UpgradeItem" + i;
 			upgradeItem.transform.parent = GameObject.Find("UpgradeItemList").transform;
 			// The row's y is the list y minus 1.5 * (i + 2). Example: row 0 sits 3.0 below the
@@ -542,7 +542,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 		{
 			if(!shownWarnningDialog)
 			{
-				GameObject dialog = (GameObject)Instantiate((GameObject)Resources.Load("Prefab/UIPopup/WarnningDialog"));
+				GameObject dialog = (GameObject)Instantiate(Resources.Load("Prefab/UIPopup/WarnningDialog"));
 				dialog.GetComponent<WarnningDialog>().SetDialogData("You Need more Meat.", new WarnningDialog.MyDelegate(WarnningDialogCancelBtn), new WarnningDialog.MyDelegate(WarnningDialogGoToShopPage));
 				canTouch = false;
 				shownWarnningDialog = true;
@@ -610,7 +610,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 			{
 				if(!shownWarnningDialog)
 				{
-					GameObject dialog = (GameObject)Instantiate((GameObject)Resources.Load("Prefab/UIPopup/WarnningDialog"));
+					GameObject dialog = (GameObject)Instantiate(Resources.Load("Prefab/UIPopup/WarnningDialog"));
 					dialog.GetComponent<WarnningDialog>().SetDialogData("You must unlock new \ntheme.", new WarnningDialog.MyDelegate(WarnningDialogCancelBtn), new WarnningDialog.MyDelegate(WarnningDialogGoToShopPage));
 					canTouch = false;
 					shownWarnningDialog = true;
@@ -638,7 +638,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 				{
 					if(!shownWarnningDialog)
 					{
-						GameObject dialog = (GameObject)Instantiate((GameObject)Resources.Load("Prefab/UIPopup/WarnningDialog"));
+						GameObject dialog = (GameObject)Instantiate(Resources.Load("Prefab/UIPopup/WarnningDialog"));
 						dialog.GetComponent<WarnningDialog>().SetDialogData("You Need more Meat.", new WarnningDialog.MyDelegate(WarnningDialogCancelBtn), new WarnningDialog.MyDelegate(WarnningDialogGoToShopPage));
 						canTouch = false;
 						shownWarnningDialog = true;
@@ -664,7 +664,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 				{
 					if(!shownWarnningDialog)
 					{
-						GameObject dialog = (GameObject)Instantiate((GameObject)Resources.Load("Prefab/UIPopup/WarnningDialog"));
+						GameObject dialog = (GameObject)Instantiate(Resources.Load("Prefab/UIPopup/WarnningDialog"));
 						dialog.GetComponent<WarnningDialog>().SetDialogData("You Need more Elixir.", new WarnningDialog.MyDelegate(WarnningDialogCancelBtn), new WarnningDialog.MyDelegate(WarnningDialogGoToShopPage));
 						canTouch = false;
 						shownWarnningDialog = true;
@@ -766,7 +766,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 		{
 			if(!shownWarnningDialog)
 			{
-				GameObject dialog = (GameObject)Instantiate((GameObject)Resources.Load("Prefab/UIPopup/WarnningDialog"));
+				GameObject dialog = (GameObject)Instantiate(Resources.Load("Prefab/UIPopup/WarnningDialog"));
 				dialog.GetComponent<WarnningDialog>().SetDialogData("You Need more Meat.", new WarnningDialog.MyDelegate(WarnningDialogCancelBtn), new WarnningDialog.MyDelegate(WarnningDialogGoToShopPage));
 				canTouch = false;
 				shownWarnningDialog = true;
@@ -820,7 +820,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 		{
 			if(!shownWarnningDialog)
 			{
-				GameObject dialog = (GameObject)Instantiate((GameObject)Resources.Load("Prefab/UIPopup/WarnningDialog"));
+				GameObject dialog = (GameObject)Instantiate(Resources.Load("Prefab/UIPopup/WarnningDialog"));
 				dialog.GetComponent<WarnningDialog>().SetDialogData("You must unlock new \ntheme.", new WarnningDialog.MyDelegate(WarnningDialogCancelBtn), new WarnningDialog.MyDelegate(WarnningDialogGoToShopPage));
 				canTouch = false;
 				shownWarnningDialog = true;
@@ -849,7 +849,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 			{
 				if(!shownWarnningDialog)
 				{
-					GameObject dialog = (GameObject)Instantiate((GameObject)Resources.Load("Prefab/UIPopup/WarnningDialog"));
+					GameObject dialog = (GameObject)Instantiate(Resources.Load("Prefab/UIPopup/WarnningDialog"));
 					dialog.GetComponent<WarnningDialog>().SetDialogData("You Need more Meat.", new WarnningDialog.MyDelegate(WarnningDialogCancelBtn), new WarnningDialog.MyDelegate(WarnningDialogGoToShopPage));
 					canTouch = false;
 					shownWarnningDialog = true;
@@ -875,7 +875,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 			{
 				if(!shownWarnningDialog)
 				{
-					GameObject dialog = (GameObject)Instantiate((GameObject)Resources.Load("Prefab/UIPopup/WarnningDialog"));
+					GameObject dialog = (GameObject)Instantiate(Resources.Load("Prefab/UIPopup/WarnningDialog"));
 					dialog.GetComponent<WarnningDialog>().SetDialogData("You Need more Elixir.", new WarnningDialog.MyDelegate(WarnningDialogCancelBtn), new WarnningDialog.MyDelegate(WarnningDialogGoToShopPage));
 					canTouch = false;
 					shownWarnningDialog = true;
@@ -1577,7 +1577,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 		if(gameObject.transform.position.y < -1.5f)
 		{
 			float viewY = gameObject.transform.position.y + Time.deltaTime*30 > -1.5f ? -1.5f : gameObject.transform.position.y + Time.deltaTime*30;
-			gameObject.transform.position = (Vector2)new Vector2(gameObject.transform.position.x, viewY);
+			gameObject.transform.position = new Vector2(gameObject.transform.position.x, viewY);
 			canScroll = false;
 			return;
 		}
@@ -1627,7 +1627,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 			}
 			// Records the touch point and the list's starting position. The drag offset is applied
 			// relative to these.
-			startPoint = (Vector3)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			startPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			movePoint = scrollViewList.transform.position;
 			
 			// The list never scrolls during the tutorial.
@@ -1639,7 +1639,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 		else if(Input.GetMouseButton(0))
 		{
 			isScroll = true;
-			dragPoint = (Vector3)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			dragPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
 			if(startScroll)
 			{
@@ -1663,7 +1663,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 					posY = topHeight;
 				}
 				
-				scrollViewList.transform.position = (Vector2)new Vector2(scrollViewList.transform.position.x, posY);
+				scrollViewList.transform.position = new Vector2(scrollViewList.transform.position.x, posY);
 			}
 
 			// Runs every drag frame so rows entering or leaving the visible band toggle their
@@ -1810,7 +1810,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 				return;
 			}
 			
-			startPoint = (Vector3)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			startPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			if(hit.collider != null)
 			{
 				if(hit.collider.name.Equals("LevelBG"))
@@ -1948,7 +1948,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 				}
 			}
 
-			endPoint = (Vector3)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			endPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			
 			//bug fix,scroll without release cant click event
 			startScroll = false;

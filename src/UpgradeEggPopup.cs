@@ -91,7 +91,7 @@ public class UpgradeEggPopup : MonoBehaviour
 
 			// The bar is half scale when full, e.g. 3 food of 6 gives 3 / 6 * 0.5 = 0.25. A zero
 			// max food makes the division produce NaN or infinity.
-			float barScaleX = (float)egg [i].eggFood / (float)egg [i].eggMaxFood * 0.5f;
+			float barScaleX = (float)egg [i].eggFood / egg [i].eggMaxFood * 0.5f;
 			GameObject.Find (upgradeEggItem.name + "/ItemBar").transform.localScale = new Vector3 (barScaleX, 2, 2);
 		}
 	}
@@ -133,7 +133,7 @@ public class UpgradeEggPopup : MonoBehaviour
 			GameObject.Find (upgradeEggItem.name + "/ItemEggLevel").GetComponent<TextMesh> ().text = "Lv:" + displayGrade;
 			GameObject.Find (upgradeEggItem.name + "/ItemEggFood").GetComponent<TextMesh> ().text = egg [i].eggFood + " / " + egg [i].eggMaxFood;
 
-			float barScaleX = (float)egg [i].eggFood / (float)egg [i].eggMaxFood * 0.5f;
+			float barScaleX = (float)egg [i].eggFood / egg [i].eggMaxFood * 0.5f;
 			GameObject.Find (upgradeEggItem.name + "/ItemBar").transform.localScale = new Vector3 (barScaleX, 2, 2);
 
 			Debug.Log ("egg.Length=displayGrade==" + displayGrade);
@@ -293,7 +293,7 @@ public class UpgradeEggPopup : MonoBehaviour
 		GameObject.Find (upgradeEggItem.name + "/ItemEggLevel").GetComponent<TextMesh> ().text = "Lv:" + displayGrade;
 		GameObject.Find (upgradeEggItem.name + "/ItemEggFood").GetComponent<TextMesh> ().text = eggData.eggFood + " / " + eggData.eggMaxFood;
 
-		float barScaleX = (float)eggData.eggFood / (float)eggData.eggMaxFood * 0.5f;
+		float barScaleX = (float)eggData.eggFood / eggData.eggMaxFood * 0.5f;
 		GameObject.Find (upgradeEggItem.name + "/ItemBar").transform.localScale = new Vector3 (barScaleX, 2, 2);
 
 		// Only resizes the scroll view when the egg tab is showing.
@@ -356,7 +356,7 @@ public class UpgradeEggPopup : MonoBehaviour
 		} else if (worked.Equals ("feed")) {
 			GameObject.Find ("UpgradeEggItem" + curEggIndex + "/ItemEggFood").GetComponent<TextMesh> ().text = eggData.eggFood + " / " + eggData.eggMaxFood;
 
-			float barScaleX = (float)eggData.eggFood / (float)eggData.eggMaxFood * 0.5f;
+			float barScaleX = (float)eggData.eggFood / eggData.eggMaxFood * 0.5f;
 			GameObject.Find ("UpgradeEggItem" + curEggIndex + "/ItemBar").transform.localScale = new Vector3 (barScaleX, 2, 2);
 		}
 	}

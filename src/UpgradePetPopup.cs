@@ -50,7 +50,7 @@ public class UpgradePetPopup : MonoBehaviour {
 			return;
 		}
 		
-		GameObject upgradePetItem = (GameObject)Instantiate((GameObject)Resources.Load("Prefab/UIPopup/UpgradePetItem"));
+		GameObject upgradePetItem = (GameObject)Instantiate(Resources.Load("Prefab/UIPopup/UpgradePetItem"));
 		upgradePetItem.name			= "petGachaItem";
 		upgradePetItem.transform.parent	= GameObject.Find("PetItemList").transform;
 		upgradePetItem.transform.position = new Vector3(GameObject.Find("PetItemList").transform.position.x, GameObject.Find("PetItemList").transform.position.y - 1 , -5);
@@ -84,7 +84,7 @@ public class UpgradePetPopup : MonoBehaviour {
 			PetData.SavePetData playerPetData = PetData.GetInstance().GetPetDataWithIndex(i+1);
 			SkillXmlData skillData = PetSkillData.GetInstance().GetPetSkillData(playerPetData.petSkillID);
 			
-			GameObject upgradePetItem = (GameObject)Instantiate((GameObject)Resources.Load("Prefab/UIPopup/UpgradePetItem"));
+			GameObject upgradePetItem = (GameObject)Instantiate(Resources.Load("Prefab/UIPopup/UpgradePetItem"));
 			upgradePetItem.name			= "UpgradePetItem"+i;
 			upgradePetItem.transform.parent	= petList.transform;
 			// Rows sit 2.5 units apart, starting 3.5 below the list origin so the banner has room
@@ -175,7 +175,7 @@ public class UpgradePetPopup : MonoBehaviour {
 		Debug.Log("length=="+PetData.GetInstance().GetPlayerPetDataLength());
 		Debug.Log ("petGrade=="+data.petGrade);
 		
-		GameObject upgradePetItem = (GameObject)Instantiate((GameObject)Resources.Load("Prefab/UIPopup/UpgradePetItem"));
+		GameObject upgradePetItem = (GameObject)Instantiate(Resources.Load("Prefab/UIPopup/UpgradePetItem"));
 		upgradePetItem.name			= "UpgradePetItem"+(PetData.GetInstance().GetPlayerPetDataLength()-1);
 		upgradePetItem.transform.parent	= petList.transform;
 		upgradePetItem.transform.position = new Vector3(petList.transform.position.x, petList.transform.position.y - 3.5f - 2.5f * (PetData.GetInstance().GetPlayerPetDataLength() - 1), 0);
@@ -250,7 +250,7 @@ public class UpgradePetPopup : MonoBehaviour {
 			SkillXmlData skillData = PetSkillData.GetInstance().GetPetSkillData(pet[i].petSkillID);
 			
 			if(GameObject.Find("UpgradePetItem"+i) == null){
-				upgradePetItem = (GameObject)Instantiate((GameObject)Resources.Load("Prefab/UIPopup/UpgradePetItem"));
+				upgradePetItem = (GameObject)Instantiate(Resources.Load("Prefab/UIPopup/UpgradePetItem"));
 			}else{
 				upgradePetItem = GameObject.Find("UpgradePetItem"+i);
 			}
@@ -310,7 +310,7 @@ public class UpgradePetPopup : MonoBehaviour {
 		
 		if(GameData.GetInstance().GetMoney() < 10){
 			
-			popup = (GameObject)Instantiate((GameObject)Resources.Load("Prefab/UIPopup/WarnningDialog"));
+			popup = (GameObject)Instantiate(Resources.Load("Prefab/UIPopup/WarnningDialog"));
 			popup.GetComponent<WarnningDialog>().SetDialogData("You Need more Elixir.", CancelDialog, base.gameObject.GetComponent<UpgradeArmyPopup>().WarnningDialogGoToShopPage);
 			canTouch = false;
 			base.gameObject.GetComponent<UpgradeArmyPopup>().canTouch = false;
@@ -372,7 +372,7 @@ public class UpgradePetPopup : MonoBehaviour {
 			return;
 		}
 		
-		popup = (GameObject)Instantiate((GameObject)Resources.Load("Prefab/UIPopup/WarnningDialog"));
+		popup = (GameObject)Instantiate(Resources.Load("Prefab/UIPopup/WarnningDialog"));
 		popup.GetComponent<WarnningDialog>().SetDialogData("Do you want to Sell \n This Pet?\n(Elixir + 5)", CancelDialog, RemovePetData);
 		canTouch = false;
 		base.gameObject.GetComponent<UpgradeArmyPopup>().canTouch = false;
