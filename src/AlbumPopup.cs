@@ -52,8 +52,7 @@ public class AlbumPopup : MonoBehaviour {
 			GameObject.Find(cardFrame.name+"/MonsterCard").GetComponent<SpriteRenderer>().sprite = (Sprite)Resources.Load("Images/Cards/BossImages/Monster"+(i+1),typeof(Sprite));
 			GameObject.Find(cardFrame.name+"/CardName").GetComponent<SpriteRenderer>().sprite = (Sprite)Resources.Load("Images/Cards/BossImages/MonsterName"+(i+1),typeof(Sprite));
 			GameObject.Find(cardFrame.name+"/MonsterAge").GetComponent<TextMesh>().text = "AGE "+middleAge+"M";
-			string tempStr = bossXml.Data.bossDescription1;
-			GameObject.Find(cardFrame.name+"/MonsterDescription1").GetComponent<TextMesh>().text = ""+tempStr;
+			GameObject.Find(cardFrame.name+"/MonsterDescription1").GetComponent<TextMesh>().text = ""+bossXml.Data.bossDescription1;
 			GameObject.Find(cardFrame.name+"/MonsterDescription2").GetComponent<TextMesh>().text = ""+bossXml.Data.bossDescription2;
 			var maxAge = GameData.GetInstance().xmlData.Data.maxBossAge;
 			Sprite chickenSprite = (Sprite)Resources.Load("Images/Cards/MonsterCard_4",typeof(Sprite));
@@ -129,7 +128,6 @@ public class AlbumPopup : MonoBehaviour {
 		LoadXMLData.getInstance().LoadXML("boss","XML/Boss/Boss"+(clickIndex+1)+".xml");
 		BossXmlData bossXml = LoadXMLData.getInstance().GetBossXmlData();
 		monsterAnimationCard = (GameObject)Instantiate(Resources.Load("Prefab/UIPopup/AlbumAnimationCard"));
-		GameObject cardSpawnpoint = GameObject.Find("BossTypeSpawnPoint");
 		// The preview starts at the tapped card's world position and scale.
 		monsterAnimationCard.transform.position = GameObject.Find("AlbumItem"+clickIndex).transform.position;
 		monsterAnimationCard.transform.localScale = new Vector2(cardScale,cardScale);
@@ -138,8 +136,7 @@ public class AlbumPopup : MonoBehaviour {
 		int middleAge = GameData.GetInstance().GetBossAge(clickIndex+1);
 		GameObject.Find(monsterAnimationCard.name+"/MonsterCard").GetComponent<SpriteRenderer>().sprite = (Sprite)Resources.Load("Images/Cards/BossImages/Monster"+(clickIndex+1),typeof(Sprite));
 		GameObject.Find(monsterAnimationCard.name+"/MonsterAge").GetComponent<TextMesh>().text = "AGE "+middleAge+"M";
-		string str = bossXml.Data.bossDescription1;
-		GameObject.Find(monsterAnimationCard.name+"/MonsterDescription1").GetComponent<TextMesh>().text = ""+str;
+		GameObject.Find(monsterAnimationCard.name+"/MonsterDescription1").GetComponent<TextMesh>().text = ""+bossXml.Data.bossDescription1;
 		GameObject.Find(monsterAnimationCard.name+"/MonsterDescription2").GetComponent<TextMesh>().text = ""+bossXml.Data.bossDescription2;
 		GameObject.Find(monsterAnimationCard.name+"/CardName").GetComponent<SpriteRenderer>().sprite = (Sprite)Resources.Load("Images/Cards/BossImages/MonsterName"+(clickIndex+1),typeof(Sprite));
 

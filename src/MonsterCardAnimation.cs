@@ -98,8 +98,7 @@ public class MonsterCardAnimation : MonoBehaviour
 		if(isBigestMonster){
 			GameObject.Find(monsterCard.name + "/MonsterCard").GetComponent<SpriteRenderer>().sprite = (Sprite)Resources.Load("Images/Cards/BossImages/Monster" + ScrollBackGround.GetInstance().GetCurrentTheme(), typeof(Sprite));
 			GameObject.Find(monsterCard.name + "/MonsterAge").GetComponent<TextMesh>().text = "AGE " + this.bossAge + "M";
-			string tempStr = gameObject.GetComponent<BossController>().bossXmlData.Data.bossDescription1;
-			GameObject.Find(monsterCard.name + "/MonsterDescription1").GetComponent<TextMesh>().text = "" + tempStr;
+			GameObject.Find(monsterCard.name + "/MonsterDescription1").GetComponent<TextMesh>().text = "" + gameObject.GetComponent<BossController>().bossXmlData.Data.bossDescription1;
 			GameObject.Find(monsterCard.name + "/MonsterDescription2").GetComponent<TextMesh>().text = "" + gameObject.GetComponent<BossController>().bossXmlData.Data.bossDescription2;
 			GameObject.Find(monsterCard.name + "/CardName").GetComponent<SpriteRenderer>().sprite = (Sprite)Resources.Load("Images/Cards/BossImages/MonsterName" + ScrollBackGround.GetInstance().GetCurrentTheme(), typeof(Sprite));
 			int maxAge = gameObject.GetComponent<BossController>().maxAge;
@@ -184,7 +183,6 @@ public class MonsterCardAnimation : MonoBehaviour
 			// A tap only counts while the card is fully shown (set in state 8). Setting timer to 5
 			// also satisfies the timeout check in state 9.
 			if(canScaleDown == 0){
-				RaycastHit2D hit = Physics2D.Raycast (Camera.main.ScreenToWorldPoint (Input.mousePosition), Vector2.zero);
 				canScaleDown = 1;
 				timer = 5f;
 				

@@ -594,8 +594,6 @@ public class UpgradeArmyPopup : MonoBehaviour
 	{
 		//each index of army xml data, might chage
 
-		string armyName = armyXmlData [clickIndex].Data.armyName;
-
 		int curRangeLevel = GameData.GetInstance().GetRangeUnitLevel(armyXmlData [clickIndex].Data.armyID);
 
 		//if in tutorial, player cant upgrade, only can click upgrade army btn
@@ -684,15 +682,11 @@ public class UpgradeArmyPopup : MonoBehaviour
 		//base
 		if(curRangeLevel % 5 == 0)
 		{
-			float curPower = GameData.GetInstance().LoadSingleData("Range" + armyXmlData [clickIndex].Data.armyID + "Speed", armyXmlData [clickIndex].Data.baseSpeed);
-
 			GameData.GetInstance().UpgradeRangeAttackSpeedLevel(armyXmlData [clickIndex].Data.armyID, 
 			                                                    armyXmlData [clickIndex].Data.baseSpeed - (curRangeLevel/5*0.1f));
 		}
 		else
 		{
-			int curPower = GameData.GetInstance().LoadSingleData("Range" + armyXmlData [clickIndex].Data.armyID + "Power", armyXmlData [clickIndex].Data.basePower);
-
 			// Power is (level + 1 - level / 5) * basePower, so the speed levels add no damage.
 			// Example: level 7 with basePower 10 gives (8 - 1) * 10 = 70.
 			GameData.GetInstance().UpgradeRangePowerLevel(armyXmlData [clickIndex].Data.armyID, ((curRangeLevel+1) - Mathf.FloorToInt(curRangeLevel/5))*armyXmlData [clickIndex].Data.basePower);
@@ -828,8 +822,6 @@ public class UpgradeArmyPopup : MonoBehaviour
 			return;
 		}
 
-		string armyName = armyXmlData [clickIndex].Data.armyName;
-		
 		int curMeleeLevel = GameData.GetInstance().GetMeleeUnitLevel(armyXmlData [clickIndex].Data.armyID);
 		
 		//diff price type, diff currency
@@ -893,15 +885,11 @@ public class UpgradeArmyPopup : MonoBehaviour
 		//base
 		if(curMeleeLevel % 5 == 0)
 		{
-			float curPower = GameData.GetInstance().LoadSingleData("Melee" + armyXmlData [clickIndex].Data.armyID + "Speed", armyXmlData [clickIndex].Data.baseSpeed);
-
 			GameData.GetInstance().UpgradeMeleeAttackSpeedLevel(armyXmlData [clickIndex].Data.armyID, 
 			                                                    armyXmlData [clickIndex].Data.baseSpeed - (curMeleeLevel/5*0.1f));
 		}
 		else
 		{
-			int curPower = GameData.GetInstance().LoadSingleData("Melee" + armyXmlData [clickIndex].Data.armyID + "Power", armyXmlData [clickIndex].Data.basePower);
-		
 			// Example: level 4 with basePower 5 gives (5 - 0) * 5 = 25.
 			int upgradePower = ((curMeleeLevel+1) - Mathf.FloorToInt(curMeleeLevel/5))*armyXmlData [clickIndex].Data.basePower;
 
@@ -1126,11 +1114,8 @@ public class UpgradeArmyPopup : MonoBehaviour
 	/// </summary>
 	void UpdateListItem()
 	{
-		string tab = "";
-
 		float offset = 0;
 		
-		int maxRange = xmlData.Data.maxArmy * 2;
 		int maxPet = PetData.GetInstance().GetPlayerPetDataLength();
 		int maxEgg = PetData.GetInstance().GetPlayerEggDataLength();
 
