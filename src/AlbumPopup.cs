@@ -31,7 +31,7 @@ public class AlbumPopup : MonoBehaviour {
 		LoadXMLData.getInstance().LoadXML("main", "XML/Main/Main.xml");
 		xmlData = LoadXMLData.getInstance().GetMainXmlData();
 		maxLength = xmlData.Data.maxTheme;
-		int testIndex = 0;
+		int rowIndex = 0;
 		for(int i=0;i<maxLength;i++){
 			LoadXMLData.getInstance().LoadXML("boss","XML/Boss/Boss"+(i+1)+".xml");
 			BossXmlData bossXml = LoadXMLData.getInstance().GetBossXmlData();
@@ -39,26 +39,26 @@ public class AlbumPopup : MonoBehaviour {
 			cardFrame.name = "AlbumItem"+i;
 			cardFrame.transform.parent = GameObject.Find("AlbumItemList").transform;
 			cardFrame.transform.localScale = new Vector2(cardScale,cardScale);
-			// Cards fill two columns 1.3 units either side of the list centre. testIndex advances
+			// Cards fill two columns 1.3 units either side of the list centre. rowIndex advances
 			// after each odd card, so every pair of cards shares a row 3.5 units below the
 			// previous one.
 			if((i%2)==0){
-				cardFrame.transform.position = new Vector3(GameObject.Find("AlbumItemList").transform.position.x-1.3f,-1+GameObject.Find("AlbumItemList").transform.position.y-(3.5f*testIndex),-5);
+				cardFrame.transform.position = new Vector3(GameObject.Find("AlbumItemList").transform.position.x-1.3f,-1+GameObject.Find("AlbumItemList").transform.position.y-(3.5f*rowIndex),-5);
 			}else if((i%2)==1){
-				cardFrame.transform.position = new Vector3(GameObject.Find("AlbumItemList").transform.position.x+1.3f,-1+GameObject.Find("AlbumItemList").transform.position.y-(3.5f*testIndex),-5);
+				cardFrame.transform.position = new Vector3(GameObject.Find("AlbumItemList").transform.position.x+1.3f,-1+GameObject.Find("AlbumItemList").transform.position.y-(3.5f*rowIndex),-5);
 			}
-			int middleAge = GameData.GetInstance().GetBossAge(i+1);
+			int bossAge = GameData.GetInstance().GetBossAge(i+1);
 
 			GameObject.Find(cardFrame.name+"/MonsterCard").GetComponent<SpriteRenderer>().sprite = (Sprite)Resources.Load("Images/Cards/BossImages/Monster"+(i+1),typeof(Sprite));
 			GameObject.Find(cardFrame.name+"/CardName").GetComponent<SpriteRenderer>().sprite = (Sprite)Resources.Load("Images/Cards/BossImages/MonsterName"+(i+1),typeof(Sprite));
-			GameObject.Find(cardFrame.name+"/MonsterAge").GetComponent<TextMesh>().text = "AGE "+middleAge+"M";
+			GameObject.Find(cardFrame.name+"/MonsterAge").GetComponent<TextMesh>().text = "AGE "+bossAge+"M";
 			GameObject.Find(cardFrame.name+"/MonsterDescription1").GetComponent<TextMesh>().text = ""+bossXml.Data.bossDescription1;
 			GameObject.Find(cardFrame.name+"/MonsterDescription2").GetComponent<TextMesh>().text = ""+bossXml.Data.bossDescription2;
 			var maxAge = GameData.GetInstance().xmlData.Data.maxBossAge;
 			Sprite chickenSprite = (Sprite)Resources.Load("Images/Cards/MonsterCard_4",typeof(Sprite));
 			// A locked card, with age 0 or less, is blacked out and has its text masked. Its
 			// rating icons are left at the prefab default.
-			if(middleAge<=0){
+			if(bossAge<=0){
 				GameObject.Find(cardFrame.name+"/Trap").GetComponent<SpriteRenderer>().color = new Color(0,0,0,1f);
 				GameObject.Find(cardFrame.name+"/MonsterCard").GetComponent<SpriteRenderer>().color = new Color(0,0,0,1f);
 				GameObject.Find(cardFrame.name+"/CardName").GetComponent<SpriteRenderer>().color = new Color(0,0,0,1f);
@@ -68,22 +68,22 @@ public class AlbumPopup : MonoBehaviour {
 				GameObject.Find(cardFrame.name+"/MonsterDescription1").GetComponent<TextMesh>().text = "----------";
 				GameObject.Find(cardFrame.name+"/MonsterDescription2").GetComponent<TextMesh>().text = "";
 
-			}else if(middleAge>=(maxAge*0.8f)){
+			}else if(bossAge>=(maxAge*0.8f)){
 				GameObject.Find(cardFrame.name+"/Chicken1").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 				GameObject.Find(cardFrame.name+"/Chicken2").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 				GameObject.Find(cardFrame.name+"/Chicken3").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 				GameObject.Find(cardFrame.name+"/Chicken4").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 				GameObject.Find(cardFrame.name+"/Chicken5").GetComponent<SpriteRenderer>().sprite = chickenSprite;
-			}else if(middleAge>=(maxAge*0.6f)){
+			}else if(bossAge>=(maxAge*0.6f)){
 				GameObject.Find(cardFrame.name+"/Chicken1").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 				GameObject.Find(cardFrame.name+"/Chicken2").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 				GameObject.Find(cardFrame.name+"/Chicken3").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 				GameObject.Find(cardFrame.name+"/Chicken4").GetComponent<SpriteRenderer>().sprite = chickenSprite;
-			}else if(middleAge>=(maxAge*0.4f)){
+			}else if(bossAge>=(maxAge*0.4f)){
 				GameObject.Find(cardFrame.name+"/Chicken1").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 				GameObject.Find(cardFrame.name+"/Chicken2").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 				GameObject.Find(cardFrame.name+"/Chicken3").GetComponent<SpriteRenderer>().sprite = chickenSprite;
-			}else if(middleAge>=(maxAge*0.2f)){
+			}else if(bossAge>=(maxAge*0.2f)){
 				GameObject.Find(cardFrame.name+"/Chicken1").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 				GameObject.Find(cardFrame.name+"/Chicken2").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 			}else{
@@ -100,7 +100,7 @@ public class AlbumPopup : MonoBehaviour {
 				}
 			}
 			if((i%2)==1){
-				testIndex++;
+				rowIndex++;
 			}
 		}
 		// bottomHeight is the list y at which the last card reaches the view. If the last card's
@@ -133,31 +133,31 @@ public class AlbumPopup : MonoBehaviour {
 		monsterAnimationCard.transform.localScale = new Vector2(cardScale,cardScale);
 		monsterAnimationCard.transform.eulerAngles = new Vector3(monsterAnimationCard.transform.eulerAngles.x,monsterAnimationCard.transform.eulerAngles.y,360);
 
-		int middleAge = GameData.GetInstance().GetBossAge(clickIndex+1);
+		int bossAge = GameData.GetInstance().GetBossAge(clickIndex+1);
 		GameObject.Find(monsterAnimationCard.name+"/MonsterCard").GetComponent<SpriteRenderer>().sprite = (Sprite)Resources.Load("Images/Cards/BossImages/Monster"+(clickIndex+1),typeof(Sprite));
-		GameObject.Find(monsterAnimationCard.name+"/MonsterAge").GetComponent<TextMesh>().text = "AGE "+middleAge+"M";
+		GameObject.Find(monsterAnimationCard.name+"/MonsterAge").GetComponent<TextMesh>().text = "AGE "+bossAge+"M";
 		GameObject.Find(monsterAnimationCard.name+"/MonsterDescription1").GetComponent<TextMesh>().text = ""+bossXml.Data.bossDescription1;
 		GameObject.Find(monsterAnimationCard.name+"/MonsterDescription2").GetComponent<TextMesh>().text = ""+bossXml.Data.bossDescription2;
 		GameObject.Find(monsterAnimationCard.name+"/CardName").GetComponent<SpriteRenderer>().sprite = (Sprite)Resources.Load("Images/Cards/BossImages/MonsterName"+(clickIndex+1),typeof(Sprite));
 
 		var maxAge = GameData.GetInstance().xmlData.Data.maxBossAge;
 		Sprite chickenSprite = (Sprite)Resources.Load("Images/Cards/MonsterCard_4",typeof(Sprite));
-		if(middleAge>=(maxAge*0.8f)){
+		if(bossAge>=(maxAge*0.8f)){
 			GameObject.Find(monsterAnimationCard.name+"/Chicken1").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 			GameObject.Find(monsterAnimationCard.name+"/Chicken2").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 			GameObject.Find(monsterAnimationCard.name+"/Chicken3").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 			GameObject.Find(monsterAnimationCard.name+"/Chicken4").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 			GameObject.Find(monsterAnimationCard.name+"/Chicken5").GetComponent<SpriteRenderer>().sprite = chickenSprite;
-		}else if(middleAge>=(maxAge*0.6f)){
+		}else if(bossAge>=(maxAge*0.6f)){
 			GameObject.Find(monsterAnimationCard.name+"/Chicken1").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 			GameObject.Find(monsterAnimationCard.name+"/Chicken2").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 			GameObject.Find(monsterAnimationCard.name+"/Chicken3").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 			GameObject.Find(monsterAnimationCard.name+"/Chicken4").GetComponent<SpriteRenderer>().sprite = chickenSprite;
-		}else if(middleAge>=(maxAge*0.4f)){
+		}else if(bossAge>=(maxAge*0.4f)){
 			GameObject.Find(monsterAnimationCard.name+"/Chicken1").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 			GameObject.Find(monsterAnimationCard.name+"/Chicken2").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 			GameObject.Find(monsterAnimationCard.name+"/Chicken3").GetComponent<SpriteRenderer>().sprite = chickenSprite;
-		}else if(middleAge>=(maxAge*0.2f)){
+		}else if(bossAge>=(maxAge*0.2f)){
 			GameObject.Find(monsterAnimationCard.name+"/Chicken1").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 			GameObject.Find(monsterAnimationCard.name+"/Chicken2").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 		}else{
@@ -204,8 +204,8 @@ public class AlbumPopup : MonoBehaviour {
 		// The popup slides up at 30 units per second until it reaches y = -1.5, and the snap keeps
 		// it from overshooting. Input is ignored during the slide.
 		if(gameObject.transform.position.y<-1.5f){
-			float tempPos = (gameObject.transform.position.y+Time.deltaTime*30)>-1.5f?-1.5f:(gameObject.transform.position.y+Time.deltaTime*30);
-			gameObject.transform.position = new Vector2(gameObject.transform.position.x,tempPos);
+			float posY = (gameObject.transform.position.y+Time.deltaTime*30)>-1.5f?-1.5f:(gameObject.transform.position.y+Time.deltaTime*30);
+			gameObject.transform.position = new Vector2(gameObject.transform.position.x,posY);
 			canScroll = false;
 			return;
 		}else{
@@ -250,19 +250,19 @@ public class AlbumPopup : MonoBehaviour {
 				}
 				// The list follows the finger by the drag distance, measured from where the list
 				// stood at touch-down, so each drag starts from the current offset.
-				float tempPosY = movePoint.y+dragPoint.y-startPoint.y;
-				Debug.Log ("listPosY=="+tempPosY);
+				float posY = movePoint.y+dragPoint.y-startPoint.y;
+				Debug.Log ("listPosY=="+posY);
 				// The list scrolls upward as y grows, so the larger value bottomHeight is the
 				// upper clamp and topHeight (1.5) is the lower one. Swapping the two comparisons
 				// would lock the list in place.
-				if(tempPosY>bottomHeight){
-					tempPosY = bottomHeight;
-				}else if(tempPosY<topHeight){
-					tempPosY = topHeight;
+				if(posY>bottomHeight){
+					posY = bottomHeight;
+				}else if(posY<topHeight){
+					posY = topHeight;
 				}
 
 
-				albumItemList.transform.position = new Vector2(albumItemList.transform.position.x,tempPosY);
+				albumItemList.transform.position = new Vector2(albumItemList.transform.position.x,posY);
 			}
 			UpdateListItem();
 
@@ -286,9 +286,9 @@ public class AlbumPopup : MonoBehaviour {
 					if(!GameObject.Find("AlbumItem"+i).renderer.enabled){
 						return;
 					}
-					int middleAge = GameData.GetInstance().GetBossAge(i+1);
+					int bossAge = GameData.GetInstance().GetBossAge(i+1);
 					// A boss age of 0 or less means the card is locked, so no preview opens.
-					if(middleAge<=0){
+					if(bossAge<=0){
 						return;
 					}else{
 						clickIndex = i;

@@ -12,7 +12,7 @@ public class ArmyController : MonoBehaviour {
 	private float defaultJumpSpeed = 1.0f,adjustJumpSpeed = 1.0f;
 	
 	private Animator myanimator;
-	private GameObject spawnPointPosY,flySpawnPointPosY;
+	private GameObject spawnPoint,flySpawnPoint;
 	
 	private ArmyXmlData armyXmlData;
 	
@@ -64,7 +64,7 @@ public class ArmyController : MonoBehaviour {
 		// cycle.
 		attackTimer = attackSpeed;
 		posY = gameObject.transform.position.y;
-		spawnPointPosY = GameObject.Find("MeleeTypeSpawnPoint");
+		spawnPoint = GameObject.Find("MeleeTypeSpawnPoint");
 		// Random delays spread deaths and attacks so units spawned together do not act in the same
 		// frame.
 		maxDeathDelayTimer = Random.Range(0.01f,0.3f);
@@ -227,7 +227,7 @@ public class ArmyController : MonoBehaviour {
 						attackTimer = 0;
 						delayAttackTimer = 0;
 					}else if(myanimator.GetCurrentAnimatorStateInfo(0).IsName("Base.ArmyIsJumping")){ 
-						if(transform.position.y <= (spawnPointPosY.transform.position.y + minPosY)){
+						if(transform.position.y <= (spawnPoint.transform.position.y + minPosY)){
 							myanimator.SetBool("JumpAttack",false);
 							attackTimer = 0;
 						}
@@ -258,12 +258,12 @@ public class ArmyController : MonoBehaviour {
 								armyBullet.GetComponent<RangeArmyBullet>().bulletDamage = armyDamage;
 								armyBullet.GetComponent<RangeArmyBullet>().SetArmyID(armyXmlData.Data.armyID);
 							}else if(tag.Equals("FlyArmy")){
-								GameObject mminyMullet = (GameObject)Instantiate(Resources.Load("Prefab/Army/FlyBullet1"));
-								mminyMullet.transform.position = GameObject.Find(gameObject.name+"/FirePoint").transform.position;
+								GameObject flyBullet = (GameObject)Instantiate(Resources.Load("Prefab/Army/FlyBullet1"));
+								flyBullet.transform.position = GameObject.Find(gameObject.name+"/FirePoint").transform.position;
 								
 								//  Army Damage.
 								armyDamage = GameData.GetInstance().GetFlyPowerLevel();
-								mminyMullet.GetComponent<FlyArmyBullet>().bulletDamage = armyDamage;
+								flyBullet.GetComponent<FlyArmyBullet>().bulletDamage = armyDamage;
 							}else{
 								GameObject meleeBullet = (GameObject)Instantiate(Resources.Load("Prefab/Army/Melee/MeleeBullet"+armyXmlData.Data.armyID));
 								
@@ -316,7 +316,7 @@ public class ArmyController : MonoBehaviour {
 				//  ArmyJump up.
 				if(!tag.Equals("FlyArmy")){
 					if(maxPosY > offsetPosY){
-						if(transform.position.y > (spawnPointPosY.transform.position.y+minPosY+(maxPosY-offsetPosY))){
+						if(transform.position.y > (spawnPoint.transform.position.y+minPosY+(maxPosY-offsetPosY))){
 						 	// Near the top of the jump, the divisor grows (up to 4), so the unit
 						 	// slows as it reaches its peak.
 						 	adjustJumpSpeed += Time.deltaTime*(maxPosY/offsetPosY)*2;
@@ -326,17 +326,17 @@ public class ArmyController : MonoBehaviour {
 						} 
 					}
 				
-					if(transform.position.y >= (spawnPointPosY.transform.position.y+minPosY+maxPosY) || transform.position.y>=2){
+					if(transform.position.y >= (spawnPoint.transform.position.y+minPosY+maxPosY) || transform.position.y>=2){
 						objMoveUp = false;
 					}
 					
-					float tempSpeed = defaultJumpSpeed/adjustJumpSpeed;
+					float jumpSpeed = defaultJumpSpeed/adjustJumpSpeed;
 					// Steps larger than 0.15 are replaced by 0.04, not clamped to 0.15, which caps
 					// very fast frames.
-					if(tempSpeed > 0.15f){
-						tempSpeed = 0.04f;
+					if(jumpSpeed > 0.15f){
+						jumpSpeed = 0.04f;
 					}
-					transform.position = new Vector2(transform.position.x,transform.position.y+tempSpeed);
+					transform.position = new Vector2(transform.position.x,transform.position.y+jumpSpeed);
 				}else{
 					float flySpeed = (defaultJumpSpeed/2.0f)/adjustJumpSpeed;
 					if(flySpeed > 0.15f){
@@ -359,16 +359,16 @@ public class ArmyController : MonoBehaviour {
 						}
 					} 	
 				
-					float tempSpeed = defaultJumpSpeed/adjustJumpSpeed;
-					if(tempSpeed > 0.15f){
-						tempSpeed = 0.04f;
+					float jumpSpeed = defaultJumpSpeed/adjustJumpSpeed;
+					if(jumpSpeed > 0.15f){
+						jumpSpeed = 0.04f;
 					}
-					transform.position = new Vector2(transform.position.x,transform.position.y-tempSpeed);
+					transform.position = new Vector2(transform.position.x,transform.position.y-jumpSpeed);
 				
 					// Snaps to the ground; a dead unit stops jumping here so the death timer can
 					// run.
-					if(transform.position.y <= (spawnPointPosY.transform.position.y+minPosY)){
-						transform.position = new Vector2(transform.position.x,(spawnPointPosY.transform.position.y+minPosY));
+					if(transform.position.y <= (spawnPoint.transform.position.y+minPosY)){
+						transform.position = new Vector2(transform.position.x,(spawnPoint.transform.position.y+minPosY));
 						if(isDeath){
 							canJump = false;
 							objMoveUp = false;

@@ -90,8 +90,8 @@ public class MonsterCardAnimation : MonoBehaviour
 	if (!monsterCard.audio.isPlaying && !GameData.GetInstance().getFXSoundStatus () ) 
 		     monsterCard.audio.PlayOneShot(rotateCard);
 		
-		GameObject temp = GameObject.Find("BossTypeSpawnPoint");
-		monsterCard.transform.position = new Vector2(temp.transform.position.x , temp.transform.position.y + 0.5f);
+		GameObject spawnPoint = GameObject.Find("BossTypeSpawnPoint");
+		monsterCard.transform.position = new Vector2(spawnPoint.transform.position.x , spawnPoint.transform.position.y + 0.5f);
 		monsterCard.transform.localScale = new Vector2(0.1f, 0.1f);
 		monsterCard.transform.eulerAngles = new Vector3(monsterCard.transform.eulerAngles.x, monsterCard.transform.eulerAngles.y, 360);
 		
@@ -102,29 +102,29 @@ public class MonsterCardAnimation : MonoBehaviour
 			GameObject.Find(monsterCard.name + "/MonsterDescription2").GetComponent<TextMesh>().text = "" + gameObject.GetComponent<BossController>().bossXmlData.Data.bossDescription2;
 			GameObject.Find(monsterCard.name + "/CardName").GetComponent<SpriteRenderer>().sprite = (Sprite)Resources.Load("Images/Cards/BossImages/MonsterName" + ScrollBackGround.GetInstance().GetCurrentTheme(), typeof(Sprite));
 			int maxAge = gameObject.GetComponent<BossController>().maxAge;
-			Sprite sp = (Sprite)Resources.Load("Images/Cards/MonsterCard_4", typeof(Sprite));
+			Sprite chickenSprite = (Sprite)Resources.Load("Images/Cards/MonsterCard_4", typeof(Sprite));
 			// With maxAge 100: age 80 or more gives five icons, 60 four, 40 three, 20 two, and
 			// anything lower still gives one.
 			if(bossAge >= maxAge * 0.8f){
-				GameObject.Find(monsterCard.name + "/Chicken1").GetComponent<SpriteRenderer>().sprite =  sp;
-				GameObject.Find(monsterCard.name + "/Chicken2").GetComponent<SpriteRenderer>().sprite =  sp;
-				GameObject.Find(monsterCard.name + "/Chicken3").GetComponent<SpriteRenderer>().sprite =  sp;
-				GameObject.Find(monsterCard.name + "/Chicken4").GetComponent<SpriteRenderer>().sprite =  sp;
-				GameObject.Find(monsterCard.name + "/Chicken5").GetComponent<SpriteRenderer>().sprite = sp;
+				GameObject.Find(monsterCard.name + "/Chicken1").GetComponent<SpriteRenderer>().sprite =  chickenSprite;
+				GameObject.Find(monsterCard.name + "/Chicken2").GetComponent<SpriteRenderer>().sprite =  chickenSprite;
+				GameObject.Find(monsterCard.name + "/Chicken3").GetComponent<SpriteRenderer>().sprite =  chickenSprite;
+				GameObject.Find(monsterCard.name + "/Chicken4").GetComponent<SpriteRenderer>().sprite =  chickenSprite;
+				GameObject.Find(monsterCard.name + "/Chicken5").GetComponent<SpriteRenderer>().sprite = chickenSprite;
 			}else if(bossAge >= maxAge * 0.6f){
-				GameObject.Find(monsterCard.name + "/Chicken1").GetComponent<SpriteRenderer>().sprite =  sp;
-				GameObject.Find(monsterCard.name + "/Chicken2").GetComponent<SpriteRenderer>().sprite =  sp;
-				GameObject.Find(monsterCard.name + "/Chicken3").GetComponent<SpriteRenderer>().sprite =  sp;
-				GameObject.Find(monsterCard.name + "/Chicken4").GetComponent<SpriteRenderer>().sprite =  sp;
+				GameObject.Find(monsterCard.name + "/Chicken1").GetComponent<SpriteRenderer>().sprite =  chickenSprite;
+				GameObject.Find(monsterCard.name + "/Chicken2").GetComponent<SpriteRenderer>().sprite =  chickenSprite;
+				GameObject.Find(monsterCard.name + "/Chicken3").GetComponent<SpriteRenderer>().sprite =  chickenSprite;
+				GameObject.Find(monsterCard.name + "/Chicken4").GetComponent<SpriteRenderer>().sprite =  chickenSprite;
 			}else if(bossAge >= maxAge * 0.4f){
-				GameObject.Find(monsterCard.name + "/Chicken1").GetComponent<SpriteRenderer>().sprite =  sp;
-				GameObject.Find(monsterCard.name + "/Chicken2").GetComponent<SpriteRenderer>().sprite =  sp;
-				GameObject.Find(monsterCard.name + "/Chicken3").GetComponent<SpriteRenderer>().sprite =  sp;
+				GameObject.Find(monsterCard.name + "/Chicken1").GetComponent<SpriteRenderer>().sprite =  chickenSprite;
+				GameObject.Find(monsterCard.name + "/Chicken2").GetComponent<SpriteRenderer>().sprite =  chickenSprite;
+				GameObject.Find(monsterCard.name + "/Chicken3").GetComponent<SpriteRenderer>().sprite =  chickenSprite;
 			}else if(bossAge >= maxAge * 0.2f){
-				GameObject.Find(monsterCard.name + "/Chicken1").GetComponent<SpriteRenderer>().sprite =  sp;
-				GameObject.Find(monsterCard.name + "/Chicken2").GetComponent<SpriteRenderer>().sprite =  sp;
+				GameObject.Find(monsterCard.name + "/Chicken1").GetComponent<SpriteRenderer>().sprite =  chickenSprite;
+				GameObject.Find(monsterCard.name + "/Chicken2").GetComponent<SpriteRenderer>().sprite =  chickenSprite;
 			}else{
-				GameObject.Find(monsterCard.name + "/Chicken1").GetComponent<SpriteRenderer>().sprite =  sp;
+				GameObject.Find(monsterCard.name + "/Chicken1").GetComponent<SpriteRenderer>().sprite =  chickenSprite;
 			}
 		}else{
 			// Only this branch sets rewardMeat, so the coin credit in state 11 is zero on the
@@ -206,18 +206,18 @@ public class MonsterCardAnimation : MonoBehaviour
 		else if(animationStatus == 1)
 		{		
 			timer += Time.deltaTime/1.5f;
-			float aaa = 1;
+			float stretch = 1;
 			// timer keeps growing, so each frame adds more scale. The width grows to default+1 and
 			// the height to default+0.5, each held at its cap.
-			bossObj.transform.localScale = new Vector2(bossObj.transform.localScale.x >= defaultScaleX + aaa 
-													? defaultScaleX + aaa 
+			bossObj.transform.localScale = new Vector2(bossObj.transform.localScale.x >= defaultScaleX + stretch 
+													? defaultScaleX + stretch 
 													: bossObj.transform.localScale.x + timer,
-													bossObj.transform.localScale.y >= defaultScaleY + aaa/2
-													? defaultScaleY + aaa/2
+													bossObj.transform.localScale.y >= defaultScaleY + stretch/2
+													? defaultScaleY + stretch/2
 													: bossObj.transform.localScale.y + timer/2);
-			if(bossObj.transform.localScale.x >= defaultScaleX + aaa)
+			if(bossObj.transform.localScale.x >= defaultScaleX + stretch)
 			{				
-				bossObj.transform.localScale = new Vector2(defaultScaleX + aaa, defaultScaleY + aaa/2 );
+				bossObj.transform.localScale = new Vector2(defaultScaleX + stretch, defaultScaleY + stretch/2 );
 				// Moves the baseline so stage 2 measures from the stretched size.
 				defaultScaleX =  bossObj.transform.localScale.x;
 				defaultScaleY =  bossObj.transform.localScale.y;
@@ -231,16 +231,16 @@ public class MonsterCardAnimation : MonoBehaviour
 		else if(animationStatus == 2)
 		{
 			timer += Time.deltaTime;
-			float aaa = 1;
-			bossObj.transform.localScale = new Vector2(bossObj.transform.localScale.x <= defaultScaleX - aaa 
-													? defaultScaleX - aaa 
+			float stretch = 1;
+			bossObj.transform.localScale = new Vector2(bossObj.transform.localScale.x <= defaultScaleX - stretch 
+													? defaultScaleX - stretch 
 													: bossObj.transform.localScale.x - timer,
-													bossObj.transform.localScale.y >= defaultScaleY + aaa/4
-													? defaultScaleY + aaa/4
+													bossObj.transform.localScale.y >= defaultScaleY + stretch/4
+													? defaultScaleY + stretch/4
 													: bossObj.transform.localScale.y + timer/4);
-			if(bossObj.transform.localScale.x <= defaultScaleX - aaa)
+			if(bossObj.transform.localScale.x <= defaultScaleX - stretch)
 			{
-				bossObj.transform.localScale = new Vector2(defaultScaleX - aaa, defaultScaleY + aaa/4);
+				bossObj.transform.localScale = new Vector2(defaultScaleX - stretch, defaultScaleY + stretch/4);
 				defaultScaleX =  bossObj.transform.localScale.x;
 				defaultScaleY =  bossObj.transform.localScale.y;
 				animationStatus = 3;
@@ -250,19 +250,19 @@ public class MonsterCardAnimation : MonoBehaviour
 		else if(animationStatus == 3)
 		{
 			timer += Time.deltaTime;
-			float aaa = 1;
+			float stretch = 1;
 			bossObj.transform.localScale = new Vector2(
-													bossObj.transform.localScale.x >= defaultScaleX + aaa 
-													? defaultScaleX + aaa 
+													bossObj.transform.localScale.x >= defaultScaleX + stretch 
+													? defaultScaleX + stretch 
 													: bossObj.transform.localScale.x + timer,
-													bossObj.transform.localScale.y <= defaultScaleY - aaa*2
-													? defaultScaleY - aaa*2
+													bossObj.transform.localScale.y <= defaultScaleY - stretch*2
+													? defaultScaleY - stretch*2
 													: bossObj.transform.localScale.y - timer * 2);
 			// This exits when height reaches baseline-1, although the height clamp allows
 			// baseline-2. The target set on exit is baseline-1.
-			if(bossObj.transform.localScale.y <= defaultScaleY - aaa)
+			if(bossObj.transform.localScale.y <= defaultScaleY - stretch)
 			{
-				bossObj.transform.localScale = new Vector2(defaultScaleX + aaa, defaultScaleY - aaa);
+				bossObj.transform.localScale = new Vector2(defaultScaleX + stretch, defaultScaleY - stretch);
 				defaultScaleX =  bossObj.transform.localScale.x;
 				defaultScaleY =  bossObj.transform.localScale.y;
 				animationStatus = 4;
@@ -276,17 +276,17 @@ public class MonsterCardAnimation : MonoBehaviour
 		else if(animationStatus == 4)
 		{
 			timer += Time.deltaTime * 2;
-			float aaa = 1;
+			float stretch = 1;
 			bossObj.transform.localScale = new Vector2(
-													bossObj.transform.localScale.x <= defaultScaleX - aaa 
-													? defaultScaleX - aaa 
+													bossObj.transform.localScale.x <= defaultScaleX - stretch 
+													? defaultScaleX - stretch 
 													: bossObj.transform.localScale.x - timer,
-													bossObj.transform.localScale.y >= defaultScaleY + aaa
-													? defaultScaleY + aaa
+													bossObj.transform.localScale.y >= defaultScaleY + stretch
+													? defaultScaleY + stretch
 													: bossObj.transform.localScale.y + timer);
-			if(bossObj.transform.localScale.x <= defaultScaleX - aaa)
+			if(bossObj.transform.localScale.x <= defaultScaleX - stretch)
 			{
-				bossObj.transform.localScale = new Vector2(defaultScaleX - aaa, defaultScaleY + aaa);
+				bossObj.transform.localScale = new Vector2(defaultScaleX - stretch, defaultScaleY + stretch);
 				defaultScaleX =  bossObj.transform.localScale.x;
 				defaultScaleY =  bossObj.transform.localScale.y;
 				animationStatus = 5;
@@ -398,17 +398,17 @@ public class MonsterCardAnimation : MonoBehaviour
 			if(timer + Time.deltaTime < 1)
 			{
 			    timer += Time.deltaTime;
-				float temp1 = 0;
-				float temp2 = 0;
+				float posX = 0;
+				float posY = 0;
 				if(isBigestMonster){
-					temp1 = monsterCard.transform.position.x - (monsterCard.transform.position.x - targetPosX) * timer;
-			        temp2 = monsterCard.transform.position.y - (monsterCard.transform.position.y - targetPosY) * timer;
+					posX = monsterCard.transform.position.x - (monsterCard.transform.position.x - targetPosX) * timer;
+			        posY = monsterCard.transform.position.y - (monsterCard.transform.position.y - targetPosY) * timer;
 				}
 				else{
-					temp1 = monsterCard.transform.position.x - (monsterCard.transform.position.x - targetPosX) * timer;
-			        temp2 = monsterCard.transform.position.y - (monsterCard.transform.position.y - targetPosY) * timer;
+					posX = monsterCard.transform.position.x - (monsterCard.transform.position.x - targetPosX) * timer;
+			        posY = monsterCard.transform.position.y - (monsterCard.transform.position.y - targetPosY) * timer;
 				}
-			    monsterCard.transform.position = new Vector2(temp1, temp2);
+			    monsterCard.transform.position = new Vector2(posX, posY);
 			}
 			
 			if(monsterCard.transform.localScale.x > 0)

@@ -24,7 +24,7 @@ public class TrapAnimation : MonoBehaviour
 	private float targetPosY = 0.0f;
 	
 	//Sounds
-	private AudioClip startTrap,finsihTrap, startLock, finishLock, rotateCard, scaleUpCard, scaleDownCard;
+	private AudioClip startTrap,finishTrap, startLock, finishLock, rotateCard, scaleUpCard, scaleDownCard;
 	
 	// Use this for initialization
 	void Start () 
@@ -57,7 +57,7 @@ public class TrapAnimation : MonoBehaviour
 		
 		//Load
 		startTrap = Resources.Load("Sounds/UITrap/TrapAnimation1", typeof(AudioClip)) as AudioClip;
-		finsihTrap = Resources.Load("Sounds/UITrap/TrapAnimation2", typeof(AudioClip)) as AudioClip;
+		finishTrap = Resources.Load("Sounds/UITrap/TrapAnimation2", typeof(AudioClip)) as AudioClip;
 		startLock = Resources.Load("Sounds/UITrap/TrapAnimation3", typeof(AudioClip)) as AudioClip;
 		finishLock = Resources.Load("Sounds/UITrap/TrapAnimation4", typeof(AudioClip)) as AudioClip;
 		rotateCard = Resources.Load("Sounds/UITrap/TrapAnimation5", typeof(AudioClip)) as AudioClip;
@@ -158,7 +158,7 @@ public class TrapAnimation : MonoBehaviour
 				//Sound
 				if(GameData.GetInstance().getFXSoundStatus()==false)
 				{
-					this.trap.audio.PlayOneShot(finsihTrap);
+					this.trap.audio.PlayOneShot(finishTrap);
 				}
 	
 				//Sound
@@ -360,24 +360,24 @@ public class TrapAnimation : MonoBehaviour
 				this.timer += Time.deltaTime;
 
 				//Target Position
-				float targetPosX = 0.0f;
-				float targetPosY = 0.0f;
+				float posX = 0.0f;
+				float posY = 0.0f;
 				
 				if(this.isBigestMonster)
 				{
 					// Each frame moves a fraction timer of the remaining distance, so the approach
 					// speeds up; at 60 fps with timer 0.5 the card covers half the remaining gap
 					// that frame.
-					targetPosX = this.monsterCard.transform.position.x-(this.monsterCard.transform.position.x-this.targetPosX)*this.timer;
-					targetPosY = this.monsterCard.transform.position.y-(this.monsterCard.transform.position.y-this.targetPosY)*this.timer;
+					posX = this.monsterCard.transform.position.x-(this.monsterCard.transform.position.x-this.targetPosX)*this.timer;
+					posY = this.monsterCard.transform.position.y-(this.monsterCard.transform.position.y-this.targetPosY)*this.timer;
 				}
 				else
 				{
-					targetPosX = this.monsterCard.transform.position.x-(this.monsterCard.transform.position.x-this.targetPosX)*this.timer;
-					targetPosY = this.monsterCard.transform.position.y-(this.monsterCard.transform.position.y-this.targetPosY)*this.timer;
+					posX = this.monsterCard.transform.position.x-(this.monsterCard.transform.position.x-this.targetPosX)*this.timer;
+					posY = this.monsterCard.transform.position.y-(this.monsterCard.transform.position.y-this.targetPosY)*this.timer;
 				}
 				
-				this.monsterCard.transform.position = new Vector2(targetPosX, targetPosY);
+				this.monsterCard.transform.position = new Vector2(posX, posY);
 			}
 
 			//Dim disappear

@@ -213,15 +213,15 @@ public class UpgradeArmyPopup : MonoBehaviour
 		GameObject.Find(meleeItem.name + "/ItemDescription").GetComponent<TextMesh>().text = "Summon Melee Units";
 		
 		//init summon data
-		float summonTime1 = UpgradeData.summonTime[GameData.GetInstance().GetSummonMeleeLevel()];
+		float meleeSummonTime = UpgradeData.summonTime[GameData.GetInstance().GetSummonMeleeLevel()];
 		//it cant be 0
-		String summonTimeText1 = (summonTime1 <= 0) ? "--" : "" + summonTime1;
-		GameObject.Find(meleeItem.name + "/ItemPowerText").GetComponent<TextMesh>().text = "Summon Time:" + summonTimeText1 + "/s";
+		String meleeSummonTimeText = (meleeSummonTime <= 0) ? "--" : "" + meleeSummonTime;
+		GameObject.Find(meleeItem.name + "/ItemPowerText").GetComponent<TextMesh>().text = "Summon Time:" + meleeSummonTimeText + "/s";
 		GameObject.Find(meleeItem.name + "/ItemSpeedText").GetComponent<TextMesh>().text = "";
 		GameObject.Find(meleeItem.name + "/ItemImage").GetComponent<SpriteRenderer>().sprite = (Sprite)Resources.Load("Images/UI/Upgrade/Icon_TimeInfantry", typeof(Sprite));
 		GameObject.Find(meleeItem.name + "/ArmyType").GetComponent<SpriteRenderer>().sprite = null;
 		
-		if(summonTime1 <= 0)
+		if(meleeSummonTime <= 0)
 		{
 			GameObject.Find(meleeItem.name + "/ItemLevelText").GetComponent<TextMesh>().text = "Unlock";
 		}
@@ -284,7 +284,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 	{
 		//init melee/range info
 
-		int TutorialIndex = 2;
+		int summonRowCount = 2;
 
 		//summon list
 		InitArmySummonListData();
@@ -309,7 +309,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 			// The row's y is the list y minus 1.5 * (i + 2). Example: row 0 sits 3.0 below the
 			// list, after the two summon rows.
 			upgradeItem.transform.position = new Vector3(GameObject.Find("UpgradeItemList").transform.position.x,
-			                                             GameObject.Find("UpgradeItemList").transform.position.y-1.5f*(i+TutorialIndex),
+			                                             GameObject.Find("UpgradeItemList").transform.position.y-1.5f*(i+summonRowCount),
 			                                             -5);
 
 			//over than display array will disabled
@@ -1017,26 +1017,26 @@ public class UpgradeArmyPopup : MonoBehaviour
 	/// </summary>
 	public void UpdateScrollViewHeight(string tab)
 	{
-		int maxArmy = 0;
+		int rowCount = 0;
 		if(tab.Equals("upgradeTab"))
 		{
-			maxArmy = xmlData.Data.maxArmy * 2;	
+			rowCount = xmlData.Data.maxArmy * 2;	
 			//bottomHeight at min is 2.5f
-			bottomHeight = -1 * GameObject.Find("UpgradeItemList/UpgradeItem" + (maxArmy-1)).transform.localPosition.y - upgradeItemListDefaultHeight + 0.5f;
+			bottomHeight = -1 * GameObject.Find("UpgradeItemList/UpgradeItem" + (rowCount-1)).transform.localPosition.y - upgradeItemListDefaultHeight + 0.5f;
 		}
 		else if(tab.Equals("petTab"))
 		{
 			maxLength = PetData.GetInstance().GetPlayerPetDataLength();
-			maxArmy = PetData.GetInstance().GetPlayerPetDataLength();
+			rowCount = PetData.GetInstance().GetPlayerPetDataLength();
 
-			if(maxArmy > 0)
+			if(rowCount > 0)
 			{
 				// The pet row may not exist yet when this runs, in which case the previous bound
 				// is kept.
-				if(GameObject.Find("PetItemList/UpgradePetItem" + (maxArmy-1)) != null)
+				if(GameObject.Find("PetItemList/UpgradePetItem" + (rowCount-1)) != null)
 				{
 					//bottomHeight at min is 2.5f
-					bottomHeight = -1 * GameObject.Find("PetItemList/UpgradePetItem" + (maxArmy-1)).transform.localPosition.y - upgradeItemListDefaultHeight + 0.5f;
+					bottomHeight = -1 * GameObject.Find("PetItemList/UpgradePetItem" + (rowCount-1)).transform.localPosition.y - upgradeItemListDefaultHeight + 0.5f;
 				}
 			}
 			else
@@ -1047,14 +1047,14 @@ public class UpgradeArmyPopup : MonoBehaviour
 		else if(tab.Equals("eggTab"))
 		{
 			maxLength = PetData.GetInstance().GetPlayerEggDataLength();
-			maxArmy = PetData.GetInstance().GetPlayerEggDataLength();
+			rowCount = PetData.GetInstance().GetPlayerEggDataLength();
 
-			if(maxArmy > 0)
+			if(rowCount > 0)
 			{
-				if(GameObject.Find("EggItemList/UpgradeEggItem" + (maxArmy-1)) != null)
+				if(GameObject.Find("EggItemList/UpgradeEggItem" + (rowCount-1)) != null)
 				{
 					//bottomHeight at min is 2.5f
-					bottomHeight = -1 * GameObject.Find("EggItemList/UpgradeEggItem" + (maxArmy-1)).transform.localPosition.y - upgradeItemListDefaultHeight + 0.5f;
+					bottomHeight = -1 * GameObject.Find("EggItemList/UpgradeEggItem" + (rowCount-1)).transform.localPosition.y - upgradeItemListDefaultHeight + 0.5f;
 				}
 			}
 			else
@@ -1149,10 +1149,10 @@ public class UpgradeArmyPopup : MonoBehaviour
 				}
 			}
 
-			GameObject summonMeele = GameObject.Find("UpgradeItemMeleeSummon");
-			if(summonMeele.transform.position.y > offset || summonMeele.transform.position.y < offset - itemMoveThreshold)
+			GameObject summonMelee = GameObject.Find("UpgradeItemMeleeSummon");
+			if(summonMelee.transform.position.y > offset || summonMelee.transform.position.y < offset - itemMoveThreshold)
 			{
-				foreach (Transform tf in summonMeele.transform)
+				foreach (Transform tf in summonMelee.transform)
 				{
 					if(tf.renderer.enabled)
 					{
@@ -1162,7 +1162,7 @@ public class UpgradeArmyPopup : MonoBehaviour
 			}
 			else
 			{
-				foreach (Transform tf in summonMeele.transform)
+				foreach (Transform tf in summonMelee.transform)
 				{
 					if(!tf.renderer.enabled)
 					{
@@ -1208,8 +1208,8 @@ public class UpgradeArmyPopup : MonoBehaviour
 					tf.renderer.enabled = false;
 				}
 			}
-			GameObject summonMeele = GameObject.Find("UpgradeItemMeleeSummon");
-			foreach (Transform tf in summonMeele.transform)
+			GameObject summonMelee = GameObject.Find("UpgradeItemMeleeSummon");
+			foreach (Transform tf in summonMelee.transform)
 			{
 				if(tf.renderer.enabled)
 				{
@@ -1436,10 +1436,10 @@ public class UpgradeArmyPopup : MonoBehaviour
 			}
 			
 			//petGachaItem
-			GameObject eggGacha = GameObject.Find("petGachaItem");
-			if(eggGacha != null)
+			GameObject petGacha = GameObject.Find("petGachaItem");
+			if(petGacha != null)
 			{
-				foreach (Transform tf in eggGacha.transform)
+				foreach (Transform tf in petGacha.transform)
 				{
 					if(tf.renderer.enabled)
 					{

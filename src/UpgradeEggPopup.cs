@@ -10,10 +10,9 @@ using System.Collections;
 public class UpgradeEggPopup : MonoBehaviour
 {
 	/// <summary>
-	/// Despite the name, this becomes true after the first full list build; Update ignores taps
-	/// until then.
+	/// True once the first full list build is done; Update ignores taps until then.
 	/// </summary>
-	private bool isFirstTime;
+	private bool isListBuilt;
 	private GameObject upgradeList;
 	private GameObject petList;
 	private GameObject eggList;
@@ -149,9 +148,9 @@ public class UpgradeEggPopup : MonoBehaviour
 		eggList.transform.position = new Vector3 (0, 1.5f, 0);
 		upgradeList.transform.position = new Vector3 (10, 1.5f, 0);
 		petList.transform.position = new Vector3 (10, 1.5f, 0);
-		if (isFirstTime == false) {
+		if (isListBuilt == false) {
 			InitEggListData ();
-			isFirstTime = true;
+			isListBuilt = true;
 		} else {
 			StartCoroutine (UpdateEggListData ());
 		}
@@ -210,10 +209,10 @@ public class UpgradeEggPopup : MonoBehaviour
 
 		gameObject.GetComponent<UpgradeArmyPopup> ().SetUpgradeDialogBGPopup (true, 0.9f);
 
-		GameObject popup = (GameObject)Instantiate (Resources.Load ("Prefab/UIAnimation/DrawNewEggAnimation"));
-		popup.name = "DrawNewEggAnimation";
+		GameObject drawAnimation = (GameObject)Instantiate (Resources.Load ("Prefab/UIAnimation/DrawNewEggAnimation"));
+		drawAnimation.name = "DrawNewEggAnimation";
 		// Egg data is read one-based here: the count as index gives the newest egg.
-		popup.GetComponent<DrawNewEggAnimation> ().PlayAnimation (CancelDialog, PetData.GetInstance ().GetEggDataWithIndex (
+		drawAnimation.GetComponent<DrawNewEggAnimation> ().PlayAnimation (CancelDialog, PetData.GetInstance ().GetEggDataWithIndex (
 			PetData.GetInstance ().GetPlayerEggDataLength ()).eggGrade);
 	}
 
@@ -265,7 +264,7 @@ public class UpgradeEggPopup : MonoBehaviour
 		Debug.Log ("AddNewEgg==");
 		PetData.GetInstance ().AddNewEggData ();
 		// InitEggListData builds every row, this one too, when the egg tab first opens.
-		if (isFirstTime == false) {
+		if (isListBuilt == false) {
 			return;
 		}
 
@@ -330,10 +329,10 @@ public class UpgradeEggPopup : MonoBehaviour
 	{
 		// Returns "full" when this feed fills the egg, "feed" for a normal feed; any other result
 		// changes nothing on screen.
-		string worked = PetData.GetInstance ().FeedEggDataAmount (curEggIndex);
+		string feedResult = PetData.GetInstance ().FeedEggDataAmount (curEggIndex);
 		// One-based lookup of the egg at zero-based curEggIndex.
 		PetData.SaveEggData eggData = PetData.GetInstance ().GetEggDataWithIndex (curEggIndex + 1);
-		if (worked.Equals ("full")) {
+		if (feedResult.Equals ("full")) {
 			GameObject.Find ("UpgradeEggItem" + curEggIndex + "/ItemEggFood").GetComponent<TextMesh> ().text = eggData.eggFood + " / " + eggData.eggMaxFood;
 
 			GameObject.Find ("UpgradeEggItem" + curEggIndex + "/ItemBar").transform.localScale = new Vector3 (0.5f, 2, 2);
@@ -348,12 +347,12 @@ public class UpgradeEggPopup : MonoBehaviour
 			gameObject.GetComponent<UpgradeArmyPopup> ().canTouch = false;
 			gameObject.GetComponent<UpgradeArmyPopup> ().SetUpgradeDialogBGPopup (true, 0.5f);
 
-			GameObject popup = (GameObject)Instantiate (Resources.Load ("Prefab/UIAnimation/UpgradeToPetAnimation"));
-			popup.name = "UpgradeToPetAnimation";
+			GameObject hatchAnimation = (GameObject)Instantiate (Resources.Load ("Prefab/UIAnimation/UpgradeToPetAnimation"));
+			hatchAnimation.name = "UpgradeToPetAnimation";
 			// The newest pet is read one-based by using the pet count as the index.
-			popup.GetComponent<UpgradeToPetAnimation> ().PlayAnimation (UpgradePet, PetData.GetInstance ().GetPetDataWithIndex (
+			hatchAnimation.GetComponent<UpgradeToPetAnimation> ().PlayAnimation (UpgradePet, PetData.GetInstance ().GetPetDataWithIndex (
 				PetData.GetInstance ().GetPlayerPetDataLength ()).petGrade);
-		} else if (worked.Equals ("feed")) {
+		} else if (feedResult.Equals ("feed")) {
 			GameObject.Find ("UpgradeEggItem" + curEggIndex + "/ItemEggFood").GetComponent<TextMesh> ().text = eggData.eggFood + " / " + eggData.eggMaxFood;
 
 			float barScaleX = (float)eggData.eggFood / eggData.eggMaxFood * 0.5f;
@@ -370,7 +369,7 @@ public class UpgradeEggPopup : MonoBehaviour
 				DrawEggTouchEnable ();
 			}
 		}
-		if (isFirstTime == false || canTouch == false) {
+		if (isListBuilt == false || canTouch == false) {
 			return;
 		}
 
@@ -395,11 +394,11 @@ public class UpgradeEggPopup : MonoBehaviour
 					// before the first pet is drawn, it draws straight away and moves to step 103.
 					// Otherwise the tap does nothing.
 					if (TutorialHandler.GetInstance ().isTutorial == false) {
-						ButtonAnimation bannerObj = hit.collider.transform.gameObject.GetComponent<ButtonAnimation> ();
-						bannerObj.playAnimation (hit.collider.transform.gameObject, ShowDrawEggDialog);
+						ButtonAnimation buttonAnim = hit.collider.transform.gameObject.GetComponent<ButtonAnimation> ();
+						buttonAnim.playAnimation (hit.collider.transform.gameObject, ShowDrawEggDialog);
 					} else if (TutorialHandler.GetInstance ().isTutorial == true && GameData.GetInstance ().GetTutorialDrawFirstPetStatus () == false) {
-						ButtonAnimation bannerObj = hit.collider.transform.gameObject.GetComponent<ButtonAnimation> ();
-						bannerObj.playAnimation (hit.collider.transform.gameObject, DrawEggAnimation);
+						ButtonAnimation buttonAnim = hit.collider.transform.gameObject.GetComponent<ButtonAnimation> ();
+						buttonAnim.playAnimation (hit.collider.transform.gameObject, DrawEggAnimation);
 
 
 						TutorialHandler.GetInstance ().TutorialNextStep (103);
@@ -433,8 +432,8 @@ public class UpgradeEggPopup : MonoBehaviour
 				if (GameObject.Find ("UpgradeToPetAnimation") != null) {
 					Destroy (GameObject.Find ("UpgradeToPetAnimation"));
 				}
-				ButtonAnimation bannerObj = hit.collider.transform.gameObject.GetComponent<ButtonAnimation> ();
-				bannerObj.playAnimation (hit.collider.transform.gameObject, FeedEgg);
+				ButtonAnimation buttonAnim = hit.collider.transform.gameObject.GetComponent<ButtonAnimation> ();
+				buttonAnim.playAnimation (hit.collider.transform.gameObject, FeedEgg);
 				if (GameData.GetInstance ().getFXSoundStatus () == false) {
 					hit.collider.transform.gameObject.audio.Play ();
 				}
@@ -445,8 +444,8 @@ public class UpgradeEggPopup : MonoBehaviour
 				if (GameObject.Find (hit.collider.transform.parent.gameObject.name + "/SellBtn").renderer.enabled == false) {
 					return;
 				}
-				ButtonAnimation bannerObj = hit.collider.transform.gameObject.GetComponent<ButtonAnimation> ();
-				bannerObj.playAnimation (hit.collider.transform.gameObject, RemoveEggDialog);
+				ButtonAnimation buttonAnim = hit.collider.transform.gameObject.GetComponent<ButtonAnimation> ();
+				buttonAnim.playAnimation (hit.collider.transform.gameObject, RemoveEggDialog);
 				if (GameData.GetInstance ().getFXSoundStatus () == false) {
 					BGMusic.getInstance ().PlaySingleSoundFX (hit.collider.transform.gameObject.audio.clip);
 				}

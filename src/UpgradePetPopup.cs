@@ -12,7 +12,7 @@ public class UpgradePetPopup : MonoBehaviour {
 	/// Set to true once the pet rows have been built. Until then, Update ignores taps and AddNewPet
 	/// does nothing, because there are no rows to work on.
 	/// </summary>
-	bool								isFirstTime				= false;
+	bool								isListBuilt				= false;
 	
 	GameObject							upgradeList;
 	GameObject							petList;
@@ -147,9 +147,9 @@ public class UpgradePetPopup : MonoBehaviour {
 		upgradeList.transform.position = new Vector3(10 , 1.5f, 0);
 		eggList.transform.position = new Vector3(10 , 1.5f, 0);
 		
-		if(!isFirstTime){
+		if(!isListBuilt){
 			InitPetListData();
-			isFirstTime = true;
+			isListBuilt = true;
 		}else{
 			StartCoroutine(UpdatePetListData());
 		}
@@ -162,7 +162,7 @@ public class UpgradePetPopup : MonoBehaviour {
 	/// </summary>
 	public void AddNewPet(){
 		
-		if(!isFirstTime){
+		if(!isListBuilt){
 			return;
 		}
 		
@@ -439,7 +439,7 @@ public class UpgradePetPopup : MonoBehaviour {
 			}
 		}
 		
-		if(!isFirstTime || !canTouch){
+		if(!isListBuilt || !canTouch){
 			return;
 		}
 		

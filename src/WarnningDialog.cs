@@ -98,8 +98,8 @@ public class WarnningDialog : MonoBehaviour {
 					}
 	            }  else if(hit.collider != null && hit.collider.name.Equals("YesBtn")) {
 	           		Debug.Log("YesBtn==");
-	            	ButtonAnimation tempBA = hit.collider.transform.gameObject.GetComponent<ButtonAnimation>();
-					tempBA.playAnimation(hit.collider.transform.gameObject,YesBtn);
+	            	ButtonAnimation ba = hit.collider.transform.gameObject.GetComponent<ButtonAnimation>();
+					ba.playAnimation(hit.collider.transform.gameObject,YesBtn);
 					
 					if(!GameData.GetInstance().getFXSoundStatus() &&
 					!hit.collider.transform.gameObject.audio.isPlaying){
