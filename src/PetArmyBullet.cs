@@ -69,8 +69,8 @@ public class PetArmyBullet : MonoBehaviour
 		float newPosY = 0.0f;
 		
 		//Rotate Bullet
-		float adjustRoatationY = 30-((this.transform.transform.position.y -Target.transform.position.y)*10);
-		this.transform.rotation = Quaternion.Euler(0, 0, adjustRoatationY);
+		float adjustRotationZ = 30-((this.transform.transform.position.y -Target.transform.position.y)*10);
+		this.transform.rotation = Quaternion.Euler(0, 0, adjustRotationZ);
 
 		while (timer <= 1.0f) 
 		{
